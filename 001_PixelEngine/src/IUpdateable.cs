@@ -1,0 +1,10 @@
+namespace PixelEngine
+{
+    public interface IUpdateable
+    {
+        /// <summary>
+        /// Called once per game update.
+        /// </summary>
+        void Update();
+    }
+}
