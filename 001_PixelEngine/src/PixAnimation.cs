@@ -96,7 +96,7 @@ namespace PixelEngine
         /// <param name="name">name of the animation sequence</param>
         /// <param name="frames">list of sprite indices</param>
         /// <param name="animationSpeed">speed of the animation, in sprites per update</param>
-        public void AddSequence(String name, int[] frames, float animationSpeed, bool loop)
+        public void AddSequence(String name, int[] frames, float animationSpeed = 0f, bool loop = false)
         {
             // Adding the same name again replaces the sequence; the current sequence still points
             // at the old object.
