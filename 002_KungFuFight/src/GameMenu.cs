@@ -258,6 +258,15 @@ namespace KungFuFight
 
     public partial class MoreGamesMenu : GameMenu
     {
+        public MoreGamesMenu()
+            : base(new List<GameMenuObject>
+            {
+                new GameMenuObject { Name = "Tunescape", SelectAction = TunescapeClick },
+                new GameMenuObject { Name = "Avatar Pinball", SelectAction = AvatarClick },
+            }, BackClick)
+        {
+        }
+
         private static void TunescapeClick()
         {
             PixGame.Instance.PushGameState("TunescapePromo");
@@ -276,6 +285,15 @@ namespace KungFuFight
 
     public partial class ModeMenu : GameMenu
     {
+        public ModeMenu()
+            : base(new List<GameMenuObject>
+            {
+                new GameMenuObject { Name = "Story Mode", SelectAction = StoryClick },
+                new GameMenuObject { Name = "Infinite Fortress", SelectAction = FortressClick },
+            }, BackClick)
+        {
+        }
+
         private static void StoryClick()
         {
             Room.IsInfinite = false;
@@ -306,6 +324,17 @@ namespace KungFuFight
 
     public partial class DifficultyMenu : GameMenu
     {
+        public DifficultyMenu()
+            : base(new List<GameMenuObject>
+            {
+                new GameMenuObject { Name = "Easy", SelectAction = SmileyClick },
+                new GameMenuObject { Name = "Normal", SelectAction = StoicClick },
+                new GameMenuObject { Name = "Hard", SelectAction = AngryClick },
+                new GameMenuObject { Name = "Brutal", SelectAction = BrutalClick },
+            }, BackClick, (int)EDifficultyMode.Normal)
+        {
+        }
+
         /// <summary>
         /// Hard and Brutal need the NormalComplete trophy first. Infinite mode jumps straight into
         /// a game; story mode offers a start point only when the mode's midpoint is unlocked and
@@ -381,6 +410,15 @@ namespace KungFuFight
 
     public partial class StartPointSelectMenu : GameMenu
     {
+        public StartPointSelectMenu()
+            : base(new List<GameMenuObject>
+            {
+                new GameMenuObject { Name = "From Day One", SelectAction = FromDayOneClick },
+                new GameMenuObject { Name = "From Midpoint", SelectAction = FromMidPointClick },
+            }, BackClick)
+        {
+        }
+
         private static void FromDayOneClick()
         {
             KungFuGame.Instance.StartAtMidPoint = false;
