@@ -23,7 +23,7 @@ namespace KungFuFight
 		public virtual bool BlocksHigh
 		{
 			// By default an enemy counts as blocking high only below Hard difficulty.
-			get { return KungFuGame.Instance.DifficultyMode < KungFuGame.KungFuDifficulty.Hard; }
+			get { return KungFuGame.Instance.DifficultyMode < EDifficultyMode.Hard; }
 		}
 
 		public virtual bool BlocksLow

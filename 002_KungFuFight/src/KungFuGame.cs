@@ -809,6 +809,8 @@ namespace KungFuFight
             if (saveData != null)
             {
                 saveData.SetUser(gamerTag);
+                RumbleEnabled = saveData.RumbleEnabled;
+                MasterVolume = saveData.MasterVolume;
                 UpdateTrophies();
                 stats.LifetimeData = saveData.Stats;
                 quipDict.Clear();

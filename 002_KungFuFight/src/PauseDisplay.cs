@@ -22,7 +22,7 @@ namespace KungFuFight
 			pauseMenuObjects.Add(new GameMenuObject() { Name = "How To Play", SelectAction = delegate() { PixGame.Instance.PushGameState("HowToPlay"); } });
 			pauseMenuObjects.Add(new GameMenuObject() { Name = "Current Streak Statistics", SelectAction = delegate() { KungFuGame.Instance.ShowStats(true); } });
 			pauseMenuObjects.Add(new GameMenuObject() { Name = "Trophy Case", SelectAction = delegate() { PixGame.Instance.PushGameState("TrophyCase"); } });
-			pauseMenuObjects.Add(new GameMenuObject() { Name = "Options", SelectAction = delegate() { PixGame.Instance.PushGameState("OptionsMenu"); } });
+			pauseMenuObjects.Add(new GameMenuObject() { Name = "Options", SelectAction = delegate() { KungFuGame.Instance.OptionsMenu.UpdateBindings(); PixGame.Instance.PushGameState("OptionsMenu"); } });
 			pauseMenuObjects.Add(new GameMenuObject() { Name = "Main Menu", SelectAction = delegate() { KungFuGame.Instance.ShowResetAreYouSurePopup("Yes, please", DoMainMenu, Cancel); } });
 			// Resume is also passed to the menu as its back action, so backing out resumes the
 			// game.

@@ -28,15 +28,15 @@ namespace KungFuFight
             Rooms.Clear();
             currentRoomStart = 0;
 
+            // Old markers are removed first because this build adds a fresh set through
+            // AddCheckpoint.
+            KungFuGame.Instance.MiniMap.ClearCheckpoints();
+
             if(IsInfinite)
             {
                 InitializeInfinite();
                 return;
             }
-
-            // Old markers are removed first because this build adds a fresh set through
-            // AddCheckpoint.
-            KungFuGame.Instance.MiniMap.ClearCheckpoints();
 
             float counter;
 

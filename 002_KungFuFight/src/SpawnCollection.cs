@@ -371,7 +371,7 @@ namespace KungFuFight
             this.random = random;
         }
 
-        public RandomBucket<T> Add(T value, int number)
+        public RandomBucket<T> Add(T value, int number = 1)
         {
             for (int i = 0; i < number; i++)
                 chooseList.Add(value);
