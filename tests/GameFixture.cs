@@ -120,16 +120,14 @@ namespace KungFuFight.Tests
 
         /// <summary>
         /// Leaves whatever state a test left behind for the main menu, through the game's own
-        /// state switch, with nothing paused or popped up.
+        /// state switch, unpaused. A test closes its own popups.
         /// </summary>
         public void ToMainMenu()
         {
             Do(() =>
             {
-                while (Game.UserInterface.ActiveInputUIElement != null)
-                    Game.UserInterface.PopActiveInputElement();
-                Game.SetGameState("MainMenu");
                 Game.ResumeGame();
+                Game.SetGameState("MainMenu");
             });
             Until(() => Game.CurrentGameState == "MainMenu" && !Game.Paused);
             Frames(20);
