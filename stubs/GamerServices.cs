@@ -24,7 +24,7 @@ namespace Microsoft.Xna.Framework.GamerServices
         public static bool IsVisible { get; internal set; }
 
         /// <summary>
-        /// Opens the Guide until the next update of the GamerServicesComponent; nothing is sold.
+        /// Opens the Guide until the GamerServicesComponent closes it; nothing is sold.
         /// </summary>
         public static void ShowMarketplace(PlayerIndex player)
         {
@@ -32,7 +32,7 @@ namespace Microsoft.Xna.Framework.GamerServices
         }
 
         /// <summary>
-        /// Opens the Guide until the next update of the GamerServicesComponent; nobody signs in.
+        /// Opens the Guide until the GamerServicesComponent closes it; nobody signs in.
         /// </summary>
         public static void ShowSignIn(int paneCount, bool onlineOnly)
         {
@@ -53,14 +53,22 @@ namespace Microsoft.Xna.Framework.GamerServices
 
     public class GamerServicesComponent : GameComponent
     {
+        bool guideSeen;
+
         public GamerServicesComponent(Game game)
             : base(game)
         {
         }
 
+        /// <summary>
+        /// Runs before the game's own update: a Guide opened during the last frame stays open for
+        /// this one, so the game sees it, and closes on the next.
+        /// </summary>
         public override void Update(GameTime gameTime)
         {
-            Guide.IsVisible = false;
+            if (guideSeen)
+                Guide.IsVisible = false;
+            guideSeen = Guide.IsVisible;
             base.Update(gameTime);
         }
     }
