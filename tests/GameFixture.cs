@@ -120,7 +120,7 @@ namespace KungFuFight.Tests
 
         /// <summary>
         /// Leaves whatever state a test left behind for the main menu, through the game's own
-        /// state switch, unpaused. A test closes its own popups.
+        /// state switch and teardown, unpaused. A test closes its own popups.
         /// </summary>
         public void ToMainMenu()
         {
@@ -128,6 +128,7 @@ namespace KungFuFight.Tests
             {
                 Game.ResumeGame();
                 Game.SetGameState("MainMenu");
+                Game.StopGame();
             });
             Until(() => Game.CurrentGameState == "MainMenu" && !Game.Paused);
             Frames(20);
