@@ -24,7 +24,7 @@ namespace Microsoft.Xna.Framework.GamerServices
         public static bool IsVisible { get; internal set; }
 
         /// <summary>
-        /// Opens the Guide until the next update of the GamerServicesComponent; nothing is sold.
+        /// Opens the Guide until the GamerServicesComponent closes it; nothing is sold.
         /// </summary>
         public static void ShowMarketplace(PlayerIndex player)
         {
@@ -32,7 +32,7 @@ namespace Microsoft.Xna.Framework.GamerServices
         }
 
         /// <summary>
-        /// Opens the Guide until the next update of the GamerServicesComponent; nobody signs in.
+        /// Opens the Guide until the GamerServicesComponent closes it; nobody signs in.
         /// </summary>
         public static void ShowSignIn(int paneCount, bool onlineOnly)
         {
@@ -58,9 +58,17 @@ namespace Microsoft.Xna.Framework.GamerServices
         {
         }
 
+        bool seen;
+
+        /// <summary>
+        /// The host reads IsVisible after its components update, so the Guide closes on the
+        /// second update after it opened, once the host has seen it open.
+        /// </summary>
         public override void Update(GameTime gameTime)
         {
-            Guide.IsVisible = false;
+            if (seen)
+                Guide.IsVisible = false;
+            seen = Guide.IsVisible;
             base.Update(gameTime);
         }
     }
