@@ -86,8 +86,8 @@ namespace Stubs
 
             for (int i = 0; i < buttonOrder.Length; i++)
                 SDL_JoystickSetVirtualButton(joystick, i, (byte)(down.Contains(buttonOrder[i]) ? 1 : 0));
-            SDL_JoystickSetVirtualAxis(joystick, 4, (short)(down.Contains(Buttons.LeftTrigger) ? 32767 : 0));
-            SDL_JoystickSetVirtualAxis(joystick, 5, (short)(down.Contains(Buttons.RightTrigger) ? 32767 : 0));
+            SDL_JoystickSetVirtualAxis(joystick, 4, (short)(down.Contains(Buttons.LeftTrigger) ? 32767 : -32768));
+            SDL_JoystickSetVirtualAxis(joystick, 5, (short)(down.Contains(Buttons.RightTrigger) ? 32767 : -32768));
             base.Update(gameTime);
         }
     }
