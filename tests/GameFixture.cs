@@ -108,14 +108,16 @@ namespace KungFuFight.Tests
         }
 
         /// <summary>
-        /// Holds a button for a few frames and lets it go, as a player's press.
+        /// Holds a button until the game's pad reads it down, and lets it go until it reads up,
+        /// as a player's press.
         /// </summary>
         public void Press(Buttons button)
         {
             Pad.Hold(button, true);
-            Frames(3);
+            Until(() => GamePad.GetState(PlayerIndex.One).IsButtonDown(button), 120);
             Pad.Hold(button, false);
-            Frames(3);
+            Until(() => GamePad.GetState(PlayerIndex.One).IsButtonUp(button), 120);
+            Frames(1);
         }
 
         /// <summary>
