@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using KungFuFight;
@@ -118,6 +119,32 @@ namespace KungFuFight.Tests
             Pad.Hold(button, false);
             Until(() => GamePad.GetState(PlayerIndex.One).IsButtonUp(button), 120);
             Frames(1);
+        }
+
+        /// <summary>
+        /// The label of the entry selected in the text menu that has the input: a menu state's
+        /// own, or the one in the main or pause menu.
+        /// </summary>
+        public string Selected()
+        {
+            return Get(() =>
+            {
+                UIElement active = Game.UserInterface.ActiveInputUIElement;
+                GameMenu menu = active as GameMenu ?? ((ListUIElement)active).Children.OfType<GameMenu>().First();
+                return menu.MenuObjects[menu.SelectedIndex].DisplayText.Text;
+            });
+        }
+
+        /// <summary>
+        /// Moves down that menu with the pad to the entry; with select, presses A on it.
+        /// </summary>
+        public void Choose(string entry, bool select = true)
+        {
+            for (int i = 0; i < 10 && Selected() != entry; i++)
+                Press(Buttons.DPadDown);
+            Assert.Equal(entry, Selected());
+            if (select)
+                Press(Buttons.A);
         }
 
         /// <summary>

@@ -24,28 +24,6 @@ namespace KungFuFight.Tests
 
         bool PopupOpen() => game.Get(() => game.Game.UserInterface.ActiveInputUIElement is Popup);
 
-        /// <summary>
-        /// Moves down the menu that has input focus (a menu state's own, or the one in the main
-        /// menu's dock) until the entry labelled text is selected, then presses A.
-        /// </summary>
-        void Choose(string text)
-        {
-            for (int presses = 0; ; presses++)
-            {
-                string selected = game.Get(() =>
-                {
-                    UIElement active = game.Game.UserInterface.ActiveInputUIElement;
-                    GameMenu menu = active as GameMenu ?? ((Dock)active).Children.OfType<GameMenu>().First();
-                    return menu.MenuObjects[menu.SelectedIndex].DisplayText.Text;
-                });
-                if (selected == text)
-                    break;
-                Assert.True(presses < 10, text + " is not in the menu");
-                game.Press(Buttons.DPadDown);
-            }
-            game.Press(Buttons.A);
-        }
-
         [Fact]
         public void FightStoryModeNormalStartsTheTitleSequenceOnNormal()
         {
@@ -54,11 +32,11 @@ namespace KungFuFight.Tests
             game.Do(() => game.Game.SetDifficultyMode(EDifficultyMode.Easy));
             try
             {
-                Choose("FIGHT!");
+                game.Choose("FIGHT!");
                 Assert.Equal("ModeMenu", State());
-                Choose("Story Mode");
+                game.Choose("Story Mode");
                 Assert.Equal("DifficultyMenu", State());
-                Choose("Normal");
+                game.Choose("Normal");
                 Assert.Equal("TitleSequence", State());
                 Assert.Equal(EDifficultyMode.Normal, game.Get(() => game.Game.DifficultyMode));
             }
@@ -77,9 +55,9 @@ namespace KungFuFight.Tests
             game.Do(() => normalComplete.Awarded = false);
             try
             {
-                Choose("FIGHT!");
-                Choose("Story Mode");
-                Choose("Hard");
+                game.Choose("FIGHT!");
+                game.Choose("Story Mode");
+                game.Choose("Hard");
                 Assert.True(PopupOpen());
                 Assert.Equal("DifficultyMenu", State());
                 game.Press(Buttons.A);
@@ -89,7 +67,7 @@ namespace KungFuFight.Tests
                 game.Press(Buttons.B);
                 Assert.Equal("ModeMenu", State());
 
-                Choose("Infinite Fortress");
+                game.Choose("Infinite Fortress");
                 Assert.True(PopupOpen());
                 Assert.Equal("ModeMenu", State());
                 game.Press(Buttons.A);
@@ -116,9 +94,9 @@ namespace KungFuFight.Tests
                     Guide.IsTrialMode = false;
                     game.Game.MainMenu.UpdateTrialSensitiveUI();
                 });
-                Choose("More Games");
+                game.Choose("More Games");
                 Assert.Equal("MoreGames", State());
-                Choose("Tunescape");
+                game.Choose("Tunescape");
                 Assert.Equal("TunescapePromo", State());
 
                 TunescapePromo promo = game.Get(() => (TunescapePromo)game.Game.UserInterface.ActiveInputUIElement);

@@ -20,28 +20,6 @@ namespace KungFuFight.Tests
             this.game = game;
         }
 
-        /// <summary>
-        /// The text menu of the screen taking input: the main menu or the pause menu.
-        /// </summary>
-        GameMenu ActiveMenu { get { return (GameMenu)((ListUIElement)Game.UserInterface.ActiveInputUIElement).Children[0]; } }
-
-        string Selected(GameMenu menu)
-        {
-            return menu.MenuObjects[menu.SelectedIndex].DisplayText.Text;
-        }
-
-        /// <summary>
-        /// Moves down the active menu to the entry with the pad; with select, presses A on it.
-        /// </summary>
-        void Choose(string entry, bool select = true)
-        {
-            for (int i = 0; i < 10 && game.Get(() => Selected(ActiveMenu)) != entry; i++)
-                game.Press(Buttons.DPadDown);
-            Assert.Equal(entry, game.Get(() => Selected(ActiveMenu)));
-            if (select)
-                game.Press(Buttons.A);
-        }
-
         void ChooseOption(int index)
         {
             for (int i = 0; i < 3 && game.Get(() => Game.OptionsMenu.SelectedIndex) != index; i++)
@@ -73,7 +51,7 @@ namespace KungFuFight.Tests
         /// </summary>
         void LeaveRunFromPause()
         {
-            Choose("Main Menu");
+            game.Choose("Main Menu");
             game.Press(Buttons.A);
             game.Until(() => Game.CurrentGameState == "MainMenu" && !Game.Paused);
         }
@@ -84,7 +62,7 @@ namespace KungFuFight.Tests
         /// </summary>
         void BuyFromMainMenu(System.Action whileOpen)
         {
-            Choose("Buy Game Now", false);
+            game.Choose("Buy Game Now", false);
             bool held = false, paused = false;
             try
             {
@@ -141,7 +119,7 @@ namespace KungFuFight.Tests
 
             Assert.True(game.Get(() => Game.IsTrialMode));
             Assert.False(game.Get(() => Game.Trophies["BigSpender"].Awarded));
-            Assert.Equal("Buy Game Now", game.Get(() => Selected(ActiveMenu)));
+            Assert.Equal("Buy Game Now", game.Selected());
             Assert.Equal("MainMenu", game.Get(() => Game.CurrentGameState));
         }
 
@@ -156,7 +134,7 @@ namespace KungFuFight.Tests
 
                 Assert.True(game.Get(() => Game.Trophies["BigSpender"].Awarded));
                 Assert.Contains("BigSpender", game.Get(() => Game.SaveData.AwardedTrophies));
-                Assert.Equal("More Games", game.Get(() => Selected(ActiveMenu)));
+                Assert.Equal("More Games", game.Selected());
             }
             finally
             {
@@ -181,7 +159,7 @@ namespace KungFuFight.Tests
             bool rumble = game.Get(() => Game.RumbleEnabled);
             try
             {
-                Choose("Options");
+                game.Choose("Options");
                 game.Until(() => Game.CurrentGameState == "OptionsMenu");
                 ChooseOption(Rumble);
                 game.Press(Buttons.A);
@@ -230,7 +208,7 @@ namespace KungFuFight.Tests
                 game.Do(() => Game.SaveData.TutorialEnabled = false);
                 game.Press(Buttons.Start);
                 game.Until(() => Game.CurrentGameState == "Paused");
-                Choose("Options");
+                game.Choose("Options");
                 game.Until(() => Game.CurrentGameState == "OptionsMenu");
                 string shown = OptionShown(Tutorial);
                 game.Press(Buttons.B);

@@ -30,9 +30,9 @@ namespace KungFuFight.Tests
         {
             game.ToMainMenu();
             game.Do(() => Game.SaveData.ShowHowTo = false);
-            Choose("FIGHT!");
-            Choose("Story Mode");
-            Choose("Normal");
+            game.Choose("FIGHT!");
+            game.Choose("Story Mode");
+            game.Choose("Normal");
 
             HashSet<string> said = new HashSet<string>();
             bool villainGone = false, firstRoom = false;
@@ -282,20 +282,6 @@ namespace KungFuFight.Tests
                 game.Press(Buttons.A);
             }
             Guide.IsTrialMode = true;
-        }
-
-        /// <summary>
-        /// Moves the highlight of the menu that has the input to the entry named and selects it.
-        /// </summary>
-        void Choose(string entry)
-        {
-            GameMenu menu = game.Get(() => Game.UserInterface.ActiveInputUIElement is MainMenu main
-                ? main.Children.OfType<GameMenu>().First()
-                : (GameMenu)Game.UserInterface.ActiveInputUIElement);
-            int index = game.Get(() => menu.MenuObjects.FindIndex(o => o.Name == entry));
-            while (game.Get(() => menu.SelectedIndex) != index)
-                game.Press(Buttons.DPadDown);
-            game.Press(Buttons.A);
         }
     }
 }
