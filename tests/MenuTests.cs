@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
@@ -120,6 +121,26 @@ namespace KungFuFight.Tests
                     game.Game.MainMenu.UpdateTrialSensitiveUI();
                 });
                 game.ToMainMenu();
+            }
+        }
+
+        [Fact]
+        public void InfiniteFortressRoomsShowNoStoryCheckpointsOnTheMiniMap()
+        {
+            game.ToMainMenu();
+            List<int> checkpoints = game.Get(() => (List<int>)typeof(MiniMap)
+                .GetField("checkPoints", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Game.MiniMap));
+            try
+            {
+                // The rooms are built when the difficulty is chosen, the story's first.
+                game.Do(() => { Room.IsInfinite = false; game.Game.SetDifficultyMode(EDifficultyMode.Normal); });
+                Assert.NotEmpty(game.Get(() => checkpoints.ToArray()));
+                game.Do(() => { Room.IsInfinite = true; game.Game.SetDifficultyMode(EDifficultyMode.Normal); });
+                Assert.Empty(game.Get(() => checkpoints.ToArray()));
+            }
+            finally
+            {
+                game.Do(() => Room.IsInfinite = false);
             }
         }
     }
