@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using Microsoft.Xna.Framework;
 using PixelEngine;
 using Xunit;
 
@@ -16,6 +19,22 @@ namespace KungFuFight.Tests
                 string[] drawn = Enumerable.Range(0, 3).Select(i => bucket.Choose()).OrderBy(v => v).ToArray();
                 Assert.Equal(new[] { "once", "twice", "twice" }, drawn);
             }
+        }
+
+        [Fact]
+        public void ForceFeedbackCountsEachVibrationDownAndDropsItWhenDone()
+        {
+            // Player Four has no pad, so the motors are left alone.
+            ForceFeedbackManager feedback = new ForceFeedbackManager(PlayerIndex.Four);
+            List<Vibration> running = (List<Vibration>)typeof(ForceFeedbackManager)
+                .GetField("vibrations", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(feedback);
+            feedback.AddVibration(0.25f, 0.25f, 100);
+            feedback.AddVibration(1f, 1f, 300);
+
+            feedback.Update(150);
+            Assert.Equal(new[] { 150f }, running.Select(v => v.MSLeft));
+            feedback.Update(150);
+            Assert.Empty(running);
         }
     }
 }
