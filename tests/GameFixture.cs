@@ -148,6 +148,17 @@ namespace KungFuFight.Tests
         }
 
         /// <summary>
+        /// From the reset screen a death brings up: Main Menu, then "Yes, please".
+        /// </summary>
+        public void LeaveThroughResetScreen()
+        {
+            Until(() => Game.UserInterface.ActiveInputUIElement is ResetUI, 300);
+            Press(Buttons.Y);
+            Press(Buttons.A);
+            Until(() => Game.CurrentGameState == "MainMenu");
+        }
+
+        /// <summary>
         /// Leaves whatever state a test left behind for the main menu, through the game's own
         /// state switch and teardown, unpaused. A test closes its own popups.
         /// </summary>

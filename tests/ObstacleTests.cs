@@ -98,7 +98,7 @@ namespace KungFuFight.Tests
                     Assert.Equal(smashed + 1, Game.Stats.LifetimeData.DecorationsBroken);
                     Assert.Equal(deaths + 1, Game.Stats.LifetimeData.NumDeaths);
                 });
-                LeaveThroughResetScreen();
+                game.LeaveThroughResetScreen();
             }
             finally
             {
@@ -130,7 +130,7 @@ namespace KungFuFight.Tests
                     Assert.Equal("Triggered", spikes.Animation.CurrentSequence.Name);
                     Assert.Equal(deaths + 1, Game.Stats.LifetimeData.NumDeaths);
                 });
-                LeaveThroughResetScreen();
+                game.LeaveThroughResetScreen();
             }
             finally
             {
@@ -212,19 +212,6 @@ namespace KungFuFight.Tests
             game.Pad.Hold(Buttons.Start, true);
             game.Until(() => Game.CurrentGameState == "InGame" && Hold(false, Buttons.Start));
             game.Until(() => Hero.Enabled && Hero.DX == Player.RunSpeed && !Game.Paused, 300);
-        }
-
-        /// <summary>
-        /// The death's reset screen, then Main Menu and "Yes, please", each held until taken.
-        /// </summary>
-        void LeaveThroughResetScreen()
-        {
-            game.Until(() => Game.Paused, 300);
-            UIElement resetScreen = game.Get(() => Game.UserInterface.ActiveInputUIElement);
-            game.Pad.Hold(Buttons.Y, true);
-            game.Until(() => Game.UserInterface.ActiveInputUIElement != resetScreen && Hold(false, Buttons.Y));
-            game.Pad.Hold(Buttons.A, true);
-            game.Until(() => Game.CurrentGameState == "MainMenu" && Hold(false, Buttons.A));
         }
 
         /// <summary>

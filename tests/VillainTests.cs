@@ -277,10 +277,7 @@ namespace KungFuFight.Tests
                 return false;
             });
             if (resetScreen)
-            {
-                game.Press(Buttons.Y);
-                game.Press(Buttons.A);
-            }
+                game.LeaveThroughResetScreen();
             Guide.IsTrialMode = true;
         }
     }
