@@ -36,5 +36,21 @@ namespace KungFuFight.Tests
             feedback.Update(150);
             Assert.Empty(running);
         }
+
+        [Fact]
+        public void ParticlesThatDoNotFadeOrLiveForeverStayOpaqueOnAFrameOfTheirType()
+        {
+            PixParticle steady = new PixParticle { Type = new PixParticleType { Fade = false, Duration = 100 }, Duration = 100 };
+            PixParticle forever = new PixParticle { Type = new PixParticleType { Frames = new[] { 0, 1 } }, Duration = 0 };
+            for (int i = 0; i < 50; i++)
+            {
+                steady.Update();
+                forever.Update();
+            }
+
+            Assert.Equal(1f, steady.Alpha);
+            Assert.Equal(1f, forever.Alpha);
+            Assert.InRange(forever.CurrentFrame, 0, 1);
+        }
     }
 }

@@ -139,7 +139,7 @@ namespace PixelEngine
                         {
                             pressedButtons.Add(button);
                         }
-                        else if ((repeatDelay > 0) && (!(repeating && ButtonsAreTheSameForRepeatPurposes(button, repeatButton))))
+                        else if ((repeatDelay > 0) && (!(repeating && (ButtonsAreTheSameForRepeatPurposes(button, repeatButton) || currentState.IsButtonDown(repeatButton)))))
                         {
                             repeatButton = button;
                             repeating = true;

@@ -58,6 +58,10 @@ namespace PixelEngine
             if (this.texture != null && this.texture != texture)
                 Flush();
 
+            // A full batch is drawn first, so vertex numbers fit in the short indices.
+            if (vertexCount + 4 > short.MaxValue + 1)
+                Flush();
+
             this.texture = texture;
 
             EnsureSpace(6, 4);

@@ -28,14 +28,19 @@ namespace PixelEngine
         {
             T obj = null;
 
-            if (pool.CurrentCount > 0)
+            // The check, read and removal run as one step, so two threads never take the same
+            // item.
+            lock (pool)
             {
-                obj = pool.First.Value;
-                pool.Remove(obj);
-            }
-            else
-            {
-                obj = new T();
+                if (pool.CurrentCount > 0)
+                {
+                    obj = pool.First.Value;
+                    pool.Remove(obj);
+                }
+                else
+                {
+                    obj = new T();
+                }
             }
 
             // Initialize runs on both reused and new objects, so every object handed out starts

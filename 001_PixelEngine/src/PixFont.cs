@@ -69,10 +69,10 @@ namespace PixelEngine
                 while (IsEdge(fontPixel, x, y))
                 {
                     // Reaching the image's right side wraps to the next glyph row, one row height
-                    // plus one border thickness lower.
+                    // plus one border thickness lower; the x++ below brings x to the border inset.
                     if (x == fontImage.Width)
                     {
-                        x = height;
+                        x = height - 1;
                         y += rowHeight + height;
                     }
                     x++;

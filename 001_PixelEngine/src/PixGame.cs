@@ -272,9 +272,9 @@ namespace PixelEngine
             PushGameState(name, true, null);
         }
 
-        public void PushGameState(string name, bool suspendPrevious)
+        public void PushGameState(string name, bool stopPrevious)
         {
-            PushGameState(name, suspendPrevious, null);
+            PushGameState(name, stopPrevious, null);
         }
 
         /// <summary>
@@ -282,14 +282,14 @@ namespace PixelEngine
         /// that state becomes current again. Nothing is pushed when there is no current state, so
         /// the first state cannot be popped back to.
         /// </summary>
-        public void PushGameState(string name, bool suspendPrevious, Action resumeAction)
+        public void PushGameState(string name, bool stopPrevious, Action resumeAction)
         {
             if (currentGameState != null)
             {
                 currentGameState.ResumeAction = resumeAction;
                 gameStateStack.Push(currentGameStateName);
             }
-            SetGameState(name, suspendPrevious, true);
+            SetGameState(name, stopPrevious, true);
         }
 
         /// <summary>
@@ -974,13 +974,12 @@ namespace PixelEngine
 
         /// <summary>
         /// Any failure, such as a missing file, unavailable storage or malformed XML, returns null
-        /// instead of throwing. If Deserialize throws, CloseSaveFile is skipped for the opened
-        /// stream.
+        /// instead of throwing. If Deserialize throws, the opened stream is still closed.
         /// </summary>
         public object ReadSaveData(string filename, Type objectType)
         {
             XmlSerializer xmlser = new XmlSerializer(objectType);
-            Stream stream;
+            Stream stream = null;
             object obj;
             const bool ReadOnly = true;
             const bool NoTruncate = false;
@@ -993,6 +992,8 @@ namespace PixelEngine
             }
             catch
             {
+                if (stream != null)
+                    CloseSaveFile(stream);
                 return null;
             }
             return obj;
@@ -1006,14 +1007,19 @@ namespace PixelEngine
             XmlSerializer xmlser = new XmlSerializer(obj.GetType());
             const bool WriteAccess = false;
             const bool Truncate = true;
+            Stream stream = null;
 
             try
             {
-                Stream stream = OpenSaveFile(filename, WriteAccess, Truncate);
+                stream = OpenSaveFile(filename, WriteAccess, Truncate);
                 xmlser.Serialize(stream, obj);
                 CloseSaveFile(stream);
             }
-            catch { }
+            catch
+            {
+                if (stream != null)
+                    CloseSaveFile(stream);
+            }
         }
     }
 }

@@ -75,10 +75,8 @@ namespace PixelEngine
                 return false;
             }
 
-            // The remaining time is divided by a fixed 500 and not by TransitionMS, so the value
-            // goes from TransitionMS / 500 down to 0; it only runs from 1 to 0 when TransitionMS
-            // is 500.
-            return UpdateTransition(transitionMSSoFar / 500);
+            // The remaining time is divided by TransitionMS, so the value runs from 1 down to 0.
+            return UpdateTransition(transitionMSSoFar / transitionMS);
         }
 
         public virtual bool UpdateTransition(float transitionPercent)

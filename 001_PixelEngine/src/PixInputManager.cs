@@ -98,9 +98,9 @@ namespace PixelEngine
                 if (GamePad.GetState(a).Buttons.Start == ButtonState.Pressed ||
                     GamePad.GetState(a).Buttons.A == ButtonState.Pressed)
                 {
-                    // The new manager keeps its default repeat delay rather than the one set
-                    // through RepeatDelay.
+                    // The new manager takes the repeat delay set through RepeatDelay.
                     this.gamePadManager = new GamePadManager(a);
+                    this.gamePadManager.RepeatDelay = repeatDelay;
                     this.haveControllingPlayer = true;
                     this.controllingPlayer = a;
                     PixGame.Instance.GameHost.UpdateSignedInGamer(a);

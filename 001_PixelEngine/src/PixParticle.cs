@@ -34,9 +34,9 @@ namespace PixelEngine
         public float Alpha
         {
             // The fade uses Type.Duration and not the particle's own randomised Duration, so Alpha
-            // can reach 0 before or after the particle ends. A type duration of 0 gives a division
-            // by zero.
-            get { return Math.Max(1 - (float)elapsed / Type.Duration, 0); }
+            // can reach 0 before or after the particle ends. A type that does not fade, or lives
+            // forever with a duration of 0, stays opaque.
+            get { return Type.Fade && Type.Duration > 0 ? Math.Max(1 - (float)elapsed / Type.Duration, 0) : 1; }
         }
 
         /// <summary>
@@ -72,10 +72,10 @@ namespace PixelEngine
             if (Duration > 0 && elapsed >= Duration)
                 return false;
 
-            if (Type.Frames != null)
+            if (Type.Frames != null && Duration > 0)
             {
                 // The frame is picked from age compared with duration; at age 5 of 10 with 4
-                // frames it is frame 2. When Duration is 0 this division is not finite.
+                // frames it is frame 2. A particle that lives forever stays on its first frame.
                 currentFrame = (int)Math.Floor((float)elapsed / Duration * Type.Frames.Length);
             }
 

@@ -105,9 +105,8 @@ namespace PixelEngine
                 int framePos = particle.Type.Frames == null ? 0 :
                     particle.Type.Frames[particle.CurrentFrame] * spriteWidth;
                 spriteSubRectangle.X = framePos % spriteSheetImage.Width;
-                // Offsets past the sheet width move down by whole multiples of the sheet height,
-                // not of the sprite height.
-                spriteSubRectangle.Y = (framePos / spriteSheetImage.Width) * spriteSheetImage.Height;
+                // Offsets past the sheet width move down one row of sprites per sheet width.
+                spriteSubRectangle.Y = (framePos / spriteSheetImage.Width) * spriteHeight;
 
                 // Multiplying the color by Alpha scales all four channels, which matches the
                 // premultiplied alpha blending used for drawing.

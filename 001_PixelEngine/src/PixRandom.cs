@@ -11,10 +11,10 @@ namespace PixelEngine
         public PixRandom(uint seed) { this.SetSeed(seed); }
 
         /// <summary>
-        /// Only the millisecond part of the clock is used, so the seed lies in 0..999; a seed of
-        /// zero makes every later Next() return zero.
+        /// Only the millisecond part of the clock is used, so the seed lies in 1..1000; a seed of
+        /// zero would make every later Next() return zero.
         /// </summary>
-        public void RandomizeSeed() { this.seed = (uint)DateTime.Now.Millisecond; }
+        public void RandomizeSeed() { this.seed = (uint)DateTime.Now.Millisecond + 1; }
         public void SetSeed(uint newSeed) { this.seed = newSeed; }
         public uint GetSeed() { return this.seed; }
 
@@ -23,8 +23,9 @@ namespace PixelEngine
             // Multiplication wraps in 32-bit unsigned arithmetic before the modulo, so the result
             // always stays below UInt32.MaxValue.
             seed = ((seed * 16807) % UInt32.MaxValue);
-            // Result lies in [0, 1).
-            return (float)seed / UInt32.MaxValue;
+            // Result lies in [0, 1): the top 24 bits fit a float exactly, so it never rounds up
+            // to 1.
+            return (float)(seed >> 8) / (1 << 24);
         }
 
         public int Next(int maxValue)

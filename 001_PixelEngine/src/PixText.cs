@@ -79,9 +79,8 @@ namespace PixelEngine
         {
             stringBuilder = new StringBuilder();
             font = PixGame.Instance.DefaultFont;
-            // This constructor does not call UpdateSize, so width and height stay at zero until
-            // the text is next changed.
             stringBuilder.Append(text);
+            UpdateSize();
         }
 
         /// <summary>
@@ -119,16 +118,19 @@ namespace PixelEngine
         }
 
         /// <summary>
-        /// The fractional digits come from Math.Floor(number - wholePart), which lies in the range
-        /// 0 to 1, so the part after the point is always 0 and sigDigits is not read; 3.75 appends
-        /// "3.0". Negative numbers floor downward, so -2.5 appends "-3.0".
+        /// Appends the number rounded to sigDigits digits after the point; 3.75 with 1 appends
+        /// "3.8", and -2.5 with 2 appends "-2.50".
         /// </summary>
         public void Append(float number, int sigDigits)
         {
-            int wholePart = (int)Math.Floor(number);
+            int unit = (int)Math.Pow(10, sigDigits);
+            int scaled = (int)Math.Round(Math.Abs((double)number) * unit, MidpointRounding.AwayFromZero);
+            int wholePart = scaled / unit;
+            if (number < 0)
+                stringBuilder.Append('-');
             PixUtil.AppendNumber(stringBuilder, wholePart);
             stringBuilder.Append('.');
-            PixUtil.AppendNumber(stringBuilder, (int)Math.Floor(number - wholePart));
+            PixUtil.AppendNumber(stringBuilder, scaled % unit, sigDigits);
             UpdateSize();
         }
 

@@ -157,6 +157,8 @@ namespace PixelEngine
             {
                 // On failure nothing is left open, so CloseSaveFile must not be called with the
                 // null stream.
+                if (activeContainer != null)
+                    activeContainer.Dispose();
                 activeContainer = null;
                 return null;
             }
@@ -230,16 +232,18 @@ namespace PixelEngine
                 {
                     try
                     {
+                        // Set before the selector starts, since its callback, which clears it, can
+                        // run on another thread before BeginShowSelector returns.
+                        inShowStorageDeviceSelector = true;
                         // Begin trying to get the new device
                         StorageDevice.BeginShowSelector(ShowStorageDeviceCallback, null);
-                        // Set only once BeginShowSelector returns without throwing, so a refused
-                        // attempt is retried next frame.
-                        inShowStorageDeviceSelector = true;
                     }
                     catch (GuideAlreadyVisibleException)
                     {
                         // this will happen if the user opens Guide while we were
-                        // just trying to enter here, but a moment before we did
+                        // just trying to enter here, but a moment before we did;
+                        // the attempt is retried next frame
+                        inShowStorageDeviceSelector = false;
                     }
                 }
 

@@ -171,8 +171,11 @@ namespace PixelEngine
 
         public void Clear()
         {
-            first = last = null;
-            currentCount = 0;
+            lock (lockObject)
+            {
+                first = last = null;
+                currentCount = 0;
+            }
         }
 
         private ThreadSafeListNode<T> FindByValue(T value)

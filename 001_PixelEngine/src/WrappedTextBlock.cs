@@ -101,9 +101,10 @@ namespace PixelEngine
                 char currentChar = text[charIndex];
                 if (currentChar == '\n')
                 {
-                    // line break
+                    // line break; a space remembered on the finished line is forgotten
                     textLines.Add(startOfLine);
                     startOfLine = "";
+                    currentWordIndex = 0;
                 }
                 else
                 {

@@ -104,11 +104,11 @@ namespace PixelEngine
             // game on a 1280 wide screen gives 4.
             spriteScale = (float)screenWidth / (float)pixGame.ScreenWidth;
 
-            // The translation runs before the scale, so the vertical offset is divided by the
-            // scale to keep the game centred. With a 720 high screen, a 180 high game and a scale
-            // of 4, the offset is (720 - 180) / 8 = 67.5 logical units.
+            // The translation runs after the scale, so the vertical offset is in screen pixels and
+            // keeps the scaled game centred. With a 720 high screen, a 480 high game and a scale
+            // of 1, the offset is (720 - 480) / 2 = 120 pixels.
             spriteTransform = Matrix.CreateScale(spriteScale, spriteScale, 1)
-                * Matrix.CreateTranslation(0, (screenHeight - pixGame.ScreenHeight) / (2 * spriteScale), 0);
+                * Matrix.CreateTranslation(0, (screenHeight - pixGame.ScreenHeight * spriteScale) / 2, 0);
 
             graphics.SynchronizeWithVerticalRetrace = true;
             Content.RootDirectory = "Content";
@@ -323,12 +323,12 @@ namespace PixelEngine
 
         public void BeginDrawImages(bool depthEnabled)
         {
-            // The scissor keeps drawing inside the logical game height at the same vertical offset
+            // The scissor keeps drawing inside the scaled game height at the same vertical offset
             // used by the sprite transform, so nothing is drawn in the letterbox bands.
             graphicsDevice.ScissorRectangle = new Rectangle(
-                0, (int)((screenHeight - pixGame.ScreenHeight) / (2 * spriteScale)),
+                0, (int)((screenHeight - pixGame.ScreenHeight * spriteScale) / 2),
                 graphicsDevice.PresentationParameters.BackBufferWidth,
-                pixGame.ScreenHeight);
+                (int)(pixGame.ScreenHeight * spriteScale));
 
             // With depth enabled, sprites are sorted back to front by depth; otherwise each one is
             // drawn straight away in call order.
