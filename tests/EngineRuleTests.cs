@@ -52,5 +52,20 @@ namespace KungFuFight.Tests
             Assert.Equal(1f, forever.Alpha);
             Assert.InRange(forever.CurrentFrame, 0, 1);
         }
+
+        [Fact]
+        public void ImplodeParticlesStartOnTheirHomeScaledAwayFromTheCentre()
+        {
+            // As KungFuLogoState implodes a word: home points around the centre, five times out.
+            ImplodeParticle implode = new ImplodeParticle { StartScale = 5f, ImplodeTime = 15, CenterX = 100, CenterY = 50 };
+            PixParticle particle = new PixParticle { Type = implode, X = 110, Y = 48 };
+            implode.InitParticle(particle);
+
+            Assert.Equal(new Vector2(150, 40), new Vector2(particle.X, particle.Y));
+            // Home once ImplodeTime updates have passed.
+            for (int i = 0; i <= 15; i++)
+                particle.Update();
+            Assert.Equal(new Vector2(110, 48), new Vector2(particle.X, particle.Y));
+        }
     }
 }

@@ -194,6 +194,64 @@ namespace KungFuFight.Tests
             }
         }
 
+        [Fact]
+        public void FireAheadOfTheScrolledCameraBurnsUntilTheHeroRunsIntoIt()
+        {
+            StartRun();
+            try
+            {
+                Fire fire = null;
+                int deaths = game.Get(() => Game.Stats.LifetimeData.NumDeaths);
+                game.Until(() => Game.CameraX > 0);
+                // As the crate room sets its fire.
+                game.Do(() => { fire = Fire.Pool.ObtainObject(); fire.Y = 120; Ahead(fire, 100); });
+                game.Until(() => Hero.Dead, 60);
+                game.Do(() =>
+                {
+                    Assert.True(Hero.X > fire.X);
+                    Assert.Equal(deaths + 1, Game.Stats.LifetimeData.NumDeaths);
+                });
+                game.LeaveThroughResetScreen();
+            }
+            finally
+            {
+                game.ToMainMenu();
+            }
+        }
+
+        [Fact]
+        public void ASakeThrownLowFliesItsArcBeforeItBreaksOnTheGround()
+        {
+            StartRun();
+            try
+            {
+                SakeThrown sake = null;
+                float highest = float.MaxValue;
+                // The hero waits, out of its way.
+                game.Do(() =>
+                {
+                    Hero.Enabled = false;
+                    Hero.DX = 0;
+                    sake = SakeThrown.Pool.ObtainObject();
+                    sake.X = Hero.X + 600;
+                    sake.High = false;
+                    PixGame.Instance.AddObject(sake);
+                });
+                game.Until(() =>
+                {
+                    highest = System.Math.Min(highest, sake.Y);
+                    return sake.CollisionGroup == null;
+                }, 120);
+                // Launched at 385, it rises at least 30 before it lands.
+                Assert.True(highest < 355, "rose to " + highest);
+                Assert.True(game.Get(() => sake.X > Game.CameraX), "broke on screen");
+            }
+            finally
+            {
+                game.ToMainMenu();
+            }
+        }
+
         /// <summary>
         /// Story Mode on Normal, its title sequence skipped with Start, until the hero runs.
         /// </summary>

@@ -10,8 +10,8 @@ using Xunit;
 namespace KungFuFight.Tests
 {
     /// <summary>
-    /// The engine's text, its picture on the back buffer, and the fades of menus, in the running
-    /// game.
+    /// The engine's text, its picture on the back buffer, and the fades of menus and trophy
+    /// notices, in the running game.
     /// </summary>
     [Collection("Game")]
     public class TextAndScreenTests
@@ -127,6 +127,24 @@ namespace KungFuFight.Tests
             Assert.InRange(alphas.First(), 0.9f, 0.95f);
             Assert.InRange(alphas.Last(), 0f, 0.1f);
             Assert.InRange(alphas.Count, 13, 16);
+        }
+
+        [Fact]
+        public void ATrophyNoticeFadesInEachTimeItIsShown()
+        {
+            game.ToMainMenu();
+            TrophyInGameDisplay notice = (TrophyInGameDisplay)typeof(KungFuGame)
+                .GetField("trophyInGameDisplay", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
+            Trophy trophy = Game.Trophies["ApeMan"];
+
+            // One notice shown through to its end (4 s of real time), then the next, which is
+            // two frames into its 500 ms fade.
+            game.Do(() => notice.ShowTrophy(trophy));
+            game.Until(() => !notice.Visible, 3000);
+            game.Do(() => notice.ShowTrophy(trophy));
+            game.Frames(1);
+            Assert.InRange(game.Get(() => notice.Alpha), 0f, 0.5f);
+            game.Until(() => !notice.Visible, 3000);
         }
     }
 }

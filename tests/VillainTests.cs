@@ -57,6 +57,34 @@ namespace KungFuFight.Tests
         }
 
         [Fact]
+        public void StartDuringTheTitlePanSkipsToTheRunWithTheCameraStill()
+        {
+            game.ToMainMenu();
+            game.Do(() =>
+            {
+                Room.IsInfinite = false;
+                Game.StartAtMidPoint = false;
+                Game.SaveData.ShowHowTo = false;
+                Game.StoryMode(EDifficultyMode.Normal);
+            });
+            try
+            {
+                // Start is pressed as the camera pans to the hero.
+                game.Until(() => Game.CurrentGameState == "TitleSequence" && Game.CameraDX != 0, 8000);
+                game.Pad.Hold(Buttons.Start, true);
+                game.Until(() => Game.CurrentGameState == "InGame", 60);
+                // Still in the fade before the run is set up again.
+                Assert.Equal(0f, game.Get(() => Game.CameraDX));
+                Assert.Equal(0f, game.Get(() => Game.CameraDY));
+            }
+            finally
+            {
+                game.Pad.Hold(Buttons.Start, false);
+                game.ToMainMenu();
+            }
+        }
+
+        [Fact]
         public void FirstEncounterThrowsFirebombsUntilHeFleesThenLeavesTheGame()
         {
             game.ToMainMenu();

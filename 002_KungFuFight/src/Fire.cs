@@ -26,6 +26,8 @@ namespace KungFuFight
         {
             base.AddedToGame();
             Animation.PlaySequence("Burn");
+            // The drawn span's right edge, until the first Draw measures it.
+            endX = X + 26 * Width;
             // Looping sound paired with RemovedFromGame, which stops it and drops the handle.
             fireSound = PixGame.Instance.StartSound("Fire", true);
         }
@@ -42,8 +44,8 @@ namespace KungFuFight
         {
             base.Update();
 
-            // endX is set in Draw, so removal and the kill test use the right edge from the last
-            // drawn frame.
+            // endX is set when added and in Draw, so removal and the kill test use the right edge
+            // from the last drawn frame.
             if (endX < PixGame.Instance.CameraX)
             {
                 PixGame.Instance.RemoveObject(this);

@@ -9,11 +9,11 @@ namespace KungFuFight
     public class KungFuLogoState : PixGameState
     {
         ScriptedSequence sequence;
+        // Shared by the drawables, the particle system and the implode centres so the imploded
+        // pixels land exactly on the scaled images.
+        const int scale = 4;
         public KungFuLogoState()
         {
-            // Shared by the drawables and the particle system so the imploded pixels land exactly
-            // on the scaled images.
-            int scale = 4;
             PixImage kungImage = PixGame.Instance.GetImage("Kung");
             PixDrawable kungDrawable = new PixDrawable()
             {
@@ -94,8 +94,8 @@ namespace KungFuFight
 
         /// <summary>
         /// Emits particles from the image mask and sends them in toward the image's centre. The
-        /// centre is the top-left corner plus half the image size; for example, X 450 with width 40
-        /// gives 470.
+        /// centre is the top-left corner plus half the scaled image size; for example, X 450 with
+        /// width 40 gives 530.
         /// </summary>
         private void Implode(string name, PixImage image, PixMask mask, float centerX, float centerY)
         {
@@ -107,8 +107,8 @@ namespace KungFuFight
             };
             // Registered under the word's name so EmitParticles can look up this particle type.
             logoParticleSystem.AddParticleType(name, particle);
-            particle.CenterX = centerX + image.Width / 2;
-            particle.CenterY = centerY + image.Height / 2;
+            particle.CenterX = centerX + image.Width * scale / 2;
+            particle.CenterY = centerY + image.Height * scale / 2;
             logoParticleSystem.EmitParticles(name, mask, (int)centerX, (int)centerY, false);
             PixGame.Instance.PlaySound("Thwack");
         }

@@ -324,8 +324,11 @@ namespace KungFuFight
                             this.swinging = true;
 
                             KungFuGame.Instance.Quip("Bonzai!");
-                            KungFuGame.Instance.BumpTrophy("ApeMan");
-                            KungFuGame.Instance.Stats.AddChandalier();
+                            if (doTrophies)
+                            {
+                                KungFuGame.Instance.BumpTrophy("ApeMan");
+                                KungFuGame.Instance.Stats.AddChandalier();
+                            }
                         }
                     }
                     else if (hitting && obstacle is HitBreakableObstacle)

@@ -117,6 +117,8 @@ namespace KungFuFight
                 rainParticles.Clear();
             }
             rainSound = null;
+            // A fade still under way ends here, so Update does not set a strength without sound.
+            transitionFrames = 0;
 
             // Bloom goes back to its base values. Update's formulas give 0.9 for threshold and 1
             // for saturation when there is no flare and strength is zero.

@@ -1272,7 +1272,7 @@ namespace KungFuFight
             if(this.backdropEnd != null)
                 this.backdropEnd.X = this.startX + this.width - this.backdropEnd.Width;
             if(this.backdropEndFront != null)
-                this.backdropEndFront.X = this.startX + this.width - this.backdropEnd.Width;
+                this.backdropEndFront.X = this.startX + this.width - this.backdropEndFront.Width;
             if(this.backdropStart != null)
                 this.backdropStart.X = this.startX;
             if(this.backdropStartFront != null)

@@ -52,8 +52,9 @@ namespace KungFuFight
             base.Update();
 
             // Touching the ground line takes priority over leaving the screen, so a sake that
-            // lands always breaks.
-            if (Y > 410f - Height)
+            // lands always breaks. Only a falling sake lands, so a low one, launched below the
+            // line, flies its arc first.
+            if (Y > 410f - Height && DY > 0)
             {
                 Break();
             }

@@ -649,8 +649,9 @@ namespace KungFuFight
 			{
 				drumIntro.Stop();
 			}
-			// The skip can happen during the initial descent, which would otherwise keep scrolling
-			// the camera in gameplay.
+			// The skip can happen during the initial descent or the pan, which would otherwise keep
+			// scrolling the camera.
+			PixGame.Instance.CameraDX = 0;
 			PixGame.Instance.CameraDY = 0;
 			KungFuGame.Instance.DoEndGame(false, true);
 		}

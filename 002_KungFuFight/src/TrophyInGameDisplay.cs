@@ -116,6 +116,7 @@ namespace KungFuFight
             }
 
             displayState = ETrophyDisplayState.FadingIn;
+            msSoFar = 0;
             Alpha = 0;
         }
     }
