@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using PixelEngine;
@@ -193,7 +194,7 @@ namespace KungFuFight.Tests
             try
             {
                 string fleeing = null;
-                bool breaksAway = false;
+                bool breaksAway = false, resetScreen = false, dead = true;
                 int thrown = 0;
                 float pastEdge = 0;
                 PlayUntil(() =>
@@ -209,6 +210,10 @@ namespace KungFuFight.Tests
                         thrown += !Villain.AttackEnabled && Thrown() ? 1 : 0;
                         pastEdge = Villain.X + Villain.DX - (Game.CameraX + Game.ScreenWidth);
                     }
+                    // Read as it pauses: a jump or strike pressed just before can reach the game
+                    // a frame later and answer the reset screen.
+                    resetScreen = Game.UserInterface.ActiveInputUIElement is ResetUI;
+                    dead = Game.Player.Dead;
                     return Game.Paused;
                 }, 700, () =>
                 {
@@ -223,8 +228,8 @@ namespace KungFuFight.Tests
                 Assert.Equal("Ha Ha Ha Ha Ha!", fleeing);
                 Assert.True(breaksAway);
                 Assert.Equal(0, thrown);
-                Assert.IsType<ResetUI>(game.Get(() => Game.UserInterface.ActiveInputUIElement));
-                Assert.False(game.Get(() => Game.Player.Dead));
+                Assert.True(resetScreen);
+                Assert.False(dead);
                 Assert.True(pastEdge > 0);   // out of sight when last seen in the game
             }
             finally
@@ -297,6 +302,9 @@ namespace KungFuFight.Tests
         {
             game.Pad.Hold(Buttons.A, false);
             game.Pad.Hold(Buttons.X, false);
+            // A jump or strike still on its way to the game lands first.
+            game.Until(() => GamePad.GetState(PlayerIndex.One).IsButtonUp(Buttons.A) && GamePad.GetState(PlayerIndex.One).IsButtonUp(Buttons.X), 120);
+            game.Frames(1);
             bool resetScreen = game.Get(() =>
             {
                 if (Game.UserInterface.ActiveInputUIElement is ResetUI)
