@@ -61,13 +61,10 @@ namespace KungFuFight.Tests
         public void StartDuringTheTitlePanSkipsToTheRunWithTheCameraStill()
         {
             game.ToMainMenu();
-            game.Do(() =>
-            {
-                Room.IsInfinite = false;
-                Game.StartAtMidPoint = false;
-                Game.SaveData.ShowHowTo = false;
-                Game.StoryMode(EDifficultyMode.Normal);
-            });
+            game.Do(() => Game.SaveData.ShowHowTo = false);
+            game.Choose("FIGHT!");
+            game.Choose("Story Mode");
+            game.Choose("Normal");
             try
             {
                 // Start is pressed as the camera pans to the hero.
