@@ -71,10 +71,10 @@ namespace PixelEngine
         protected override void DrawContents()
         {
             // The edges are drawn at a fixed depth of 0.5, before the child.
-            PixGame.Instance.DrawImage(PixGame.Instance.SingleWhitePixelImage, 0.5f, ref top, borderColor);
-            PixGame.Instance.DrawImage(PixGame.Instance.SingleWhitePixelImage, 0.5f, ref bottom, borderColor);
-            PixGame.Instance.DrawImage(PixGame.Instance.SingleWhitePixelImage, 0.5f, ref left, borderColor);
-            PixGame.Instance.DrawImage(PixGame.Instance.SingleWhitePixelImage, 0.5f, ref right, borderColor);
+            PixGame.Instance.DrawImage(PixGame.Instance.SingleWhitePixelImage, PixUI.MidgroundDepth, ref top, borderColor);
+            PixGame.Instance.DrawImage(PixGame.Instance.SingleWhitePixelImage, PixUI.MidgroundDepth, ref bottom, borderColor);
+            PixGame.Instance.DrawImage(PixGame.Instance.SingleWhitePixelImage, PixUI.MidgroundDepth, ref left, borderColor);
+            PixGame.Instance.DrawImage(PixGame.Instance.SingleWhitePixelImage, PixUI.MidgroundDepth, ref right, borderColor);
             base.DrawContents();
         }
     }

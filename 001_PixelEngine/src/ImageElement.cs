@@ -25,7 +25,7 @@ namespace PixelEngine
         /// Depth is measured from 0.5, the depth the border edges use, so an offset of 0.1 gives
         /// 0.6.
         /// </summary>
-        public float ZOffset { get { return zOffset; } set { zOffset = value; drawable.Depth = .5f + zOffset; } }
+        public float ZOffset { get { return zOffset; } set { zOffset = value; drawable.Depth = PixUI.MidgroundDepth + zOffset; } }
 
         public ImageElement()
         {

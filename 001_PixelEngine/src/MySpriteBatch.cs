@@ -121,8 +121,7 @@ namespace PixelEngine
                 effect.Parameters["viewProjection"].SetValue(View * Projection);
                 effect.Parameters["diffuseTexture"].SetValue(texture);
                 
-                EffectTechnique technique = effect.CurrentTechnique;
-                EffectPassCollection passes = technique.Passes;
+                EffectPassCollection passes = effect.CurrentTechnique.Passes;
 
                 for (int i = 0; i < passes.Count; ++i)
                 {

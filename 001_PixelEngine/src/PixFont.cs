@@ -36,16 +36,15 @@ namespace PixelEngine
             Color[] fontPixel = fontImage.GetData();
 
             // Get Height of Font
-            int height = 0;
+            int borderThickness = 0;
             // Walks diagonally from the top-left corner while pixels are edge pixels; the count is
             // the border thickness, which is also the inset of the first glyph.
-            while (IsEdge(fontPixel, height, height))
-                height++;
-            rowHeight = 0;
-            rowHeight = height;
+            while (IsEdge(fontPixel, borderThickness, borderThickness))
+                borderThickness++;
+            rowHeight = borderThickness;
             // Walks down from the first glyph's top until the next edge. For example, a 1-pixel
             // border with the next edge at y = 12 gives a row height of 11.
-            while (!IsEdge(fontPixel, height, rowHeight))
+            while (!IsEdge(fontPixel, borderThickness, rowHeight))
                 rowHeight++;
 
             // get widths
@@ -53,9 +52,9 @@ namespace PixelEngine
             int y;
             int x;
 
-            rowHeight = (rowHeight - height);
+            rowHeight = (rowHeight - borderThickness);
             currentGlyph = 0;
-            y = x = height;
+            y = x = borderThickness;
             while (currentGlyph < numGlyphs)
             {
                 glyphs[currentGlyph] = new Rectangle();
@@ -72,8 +71,8 @@ namespace PixelEngine
                     // plus one border thickness lower; the x++ below brings x to the border inset.
                     if (x == fontImage.Width)
                     {
-                        x = height - 1;
-                        y += rowHeight + height;
+                        x = borderThickness - 1;
+                        y += rowHeight + borderThickness;
                     }
                     x++;
                 }
@@ -138,23 +137,23 @@ namespace PixelEngine
         {
             width = 0.0f;
             height = 0.0f;
-            float editWidth = 0;
+            float lineWidth = 0;
             for (int i = 0; i < text.Length; i++)
             {
                 char c = text[i];
                 if (c == '\n')
                 {
-                    width = Math.Max(width, editWidth);
-                    editWidth = 0;
+                    width = Math.Max(width, lineWidth);
+                    lineWidth = 0;
                     height += rowHeight + LineSpacing ;
                 }
                 else
                 {
                     Rectangle r = glyphs[c - startGlyph];
-                    editWidth += r.Width + Spacing;
+                    lineWidth += r.Width + Spacing;
                 }
             }
-            width = Math.Max(width, editWidth);
+            width = Math.Max(width, lineWidth);
             height += rowHeight;
         }
     }

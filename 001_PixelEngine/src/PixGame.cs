@@ -433,7 +433,7 @@ namespace PixelEngine
         {
         }
 
-        // LostControl, GainedControl, PurchaseGame and GamePurchased are based on
+        // LostControl, RegainedControl, PurchaseGame and GamePurchased are based on
         // IsTrialMode for the GameHost.
         // PurchaseGame is called by the UI when the game buy button gets pushed.
         public virtual void LostControl()

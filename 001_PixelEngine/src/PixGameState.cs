@@ -13,7 +13,7 @@ namespace PixelEngine
         bool suspended = false;
         Action resumeAction = null;
         float transitionMS = 0;
-        float transitionMSSoFar;
+        float transitionMSLeft;
 
         /// <summary>
         /// The name of the game state, to identify it
@@ -68,15 +68,15 @@ namespace PixelEngine
         /// </summary>
         internal bool UpdateTransitionInternal(float msElapsed)
         {
-            transitionMSSoFar -= msElapsed;
+            transitionMSLeft -= msElapsed;
 
-            if (transitionMSSoFar < 0)
+            if (transitionMSLeft < 0)
             {
                 return false;
             }
 
             // The remaining time is divided by TransitionMS, so the value runs from 1 down to 0.
-            return UpdateTransition(transitionMSSoFar / transitionMS);
+            return UpdateTransition(transitionMSLeft / transitionMS);
         }
 
         public virtual bool UpdateTransition(float transitionPercent)
@@ -90,7 +90,7 @@ namespace PixelEngine
         /// </summary>
         public virtual void BeginTransition()
         {
-            transitionMSSoFar = transitionMS;
+            transitionMSLeft = transitionMS;
         }
 
         public virtual void Stop()

@@ -104,16 +104,16 @@ namespace PixelEngine
         }
 
         /// <summary>
-        /// The parameter named height is used as the row stride, so callers pass the image width.
+        /// width is the image's width, the row stride of data.
         /// </summary>
-        public static void SetTexturePixel(ref Color[] data, int height, int x, int y, Color color)
+        public static void SetTexturePixel(ref Color[] data, int width, int x, int y, Color color)
         {
-            data[x + y * height] = color;
+            data[x + y * width] = color;
         }
 
-        public static Color GetTexturePixel(ref Color[] data, int height, int x, int y)
+        public static Color GetTexturePixel(ref Color[] data, int width, int x, int y)
         {
-            return data[x + y * height];
+            return data[x + y * width];
         }
     }
 }

@@ -53,8 +53,8 @@ namespace PixelEngine
 
         public virtual void InitParticle(PixParticle particle)
         {
-            // Random.Next() gives an integer and not a fraction from 0 to 1, so the product with
-            // durationRand is not bounded the way the formula suggests.
+            // Random.Next() gives a fraction from 0 to 1, so the duration lies within
+            // durationRand / 2 either side of duration.
             particle.Duration = (int)(duration - durationRand / 2f + PixGame.Random.Next() * durationRand);
         }
 

@@ -61,8 +61,8 @@ namespace PixelEngine
 
             layer.tileMask = new PixMask(tileImage);
 
-            List<XElement> dims = new List<XElement>(tileLayer.Descendants("tile"));
-            layer.tiles = new TilePosition[dims.Count];
+            List<XElement> tileElements = new List<XElement>(tileLayer.Descendants("tile"));
+            layer.tiles = new TilePosition[tileElements.Count];
             layer.allTiles = new int[layer.numTilesX * layer.numTilesY];
 
             // -1 marks an empty cell; any other value is an index into tiles.
@@ -71,7 +71,7 @@ namespace PixelEngine
                     layer.allTiles[i + j * layer.numTilesX] = -1;
 
             int c = 0;
-            foreach (XElement element in dims)
+            foreach (XElement element in tileElements)
             {
                 TilePosition tempPosition;
 

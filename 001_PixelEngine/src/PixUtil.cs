@@ -49,7 +49,7 @@ namespace PixelEngine
         {
 
             // A max of zero gives infinity or NaN.
-            float t = (float)pos / (float)max;
+            float t = (float)pos / max;
             return val1 + t * (val2 - val1);
         }
 
@@ -57,7 +57,7 @@ namespace PixelEngine
         {
 
             // The curve is eased, reaching about 99.3% at pos equal to max, never exactly val2.
-            float t = (float)(1.0 - Math.Pow(Math.E, -5.0 * ((double)pos / (double)max)));
+            float t = (float)(1.0 - Math.Pow(Math.E, -5.0 * ((double)pos / max)));
             return val1 + t * (val2 - val1);
         }
 

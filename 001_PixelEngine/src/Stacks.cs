@@ -33,7 +33,7 @@ namespace PixelEngine
         {
             float childrenTotalHeight = 0;
             int visibleChildrenCount = 0;
-            float horizontalSpacing;
+            float verticalSpacing;
             float childWidth;
             float childHeight;
             float y = 0;
@@ -51,7 +51,7 @@ namespace PixelEngine
             // With no visible children this divides by zero; the float result is NaN, but no child
             // is laid out. Example: 300 high, children 100 in total, two children gives 100 extra
             // each.
-            horizontalSpacing = (this.ContentLayout.Height - childrenTotalHeight) / visibleChildrenCount;
+            verticalSpacing = (this.ContentLayout.Height - childrenTotalHeight) / visibleChildrenCount;
             
             foreach (UIElement child in children)
             {
@@ -62,11 +62,11 @@ namespace PixelEngine
                 child.SetLayout(new UILayout(
                     new Vector2(this.ContentLayout.Offset.X, this.ContentLayout.Offset.Y + y),
                     this.ContentLayout.Width,
-                    childHeight + horizontalSpacing,
+                    childHeight + verticalSpacing,
                     this.ContentLayout.Alpha * alpha));
                 // The spacing follows each child as part of its slot, so with a negative value,
                 // when content overflows, the slots overlap.
-                y += childHeight + horizontalSpacing;
+                y += childHeight + verticalSpacing;
             }
         }
     }

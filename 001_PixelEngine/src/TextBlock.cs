@@ -53,7 +53,7 @@ namespace PixelEngine
 
         float textWidth;
         float textHeight;
-        float absTextHeight;
+        float absTextWidth;
 
         public TextBlock()
         {
@@ -78,7 +78,7 @@ namespace PixelEngine
 
         private void UpdateTextColor()
         {
-            text.Color = new Color((int)baseColor.R, (int)baseColor.G, (int)baseColor.B, (int)(baseColor.A * ContentLayout.Alpha));
+            text.Color = new Color(baseColor.R, baseColor.G, baseColor.B, (int)(baseColor.A * ContentLayout.Alpha));
 
             // fix offset
             text.X = ContentLayout.Offset.X;
@@ -101,8 +101,8 @@ namespace PixelEngine
             textWidth = text.Width;
             textHeight = text.Height;
 
-            // absTextHeight holds the width and is not read anywhere shown.
-            absTextHeight = textWidth;
+            // absTextWidth holds the unscaled width and is not read anywhere.
+            absTextWidth = textWidth;
 
             // Measurements are unscaled, so scale 2 on 40x8 text gives 80x16.
             textWidth *= text.Scale;

@@ -221,7 +221,7 @@ namespace PixelEngine
                     backgroundOffset.Y,
                     PixUI.MidgroundDepth,
                     ref sourceRectangle,
-                    new Color((int)backgroundColor.R, (int)backgroundColor.G, (int)backgroundColor.B, (int)(backgroundColor.A * Alpha)));
+                    new Color(backgroundColor.R, backgroundColor.G, backgroundColor.B, (int)(backgroundColor.A * Alpha)));
             }
 
             DrawContents();

@@ -151,10 +151,10 @@ namespace PixelEngine
                 textLines.Add(startOfLine);
             }
 
-            float joke;
+            float sampleWidth;
             // Line height comes from a sample holding a tall capital and a descender, so every
             // line gets the same height.
-            font.MeasureString("Wy", out joke, out textHeight);
+            font.MeasureString("Wy", out sampleWidth, out textHeight);
             textHeight *= fontScale;
         }
     }

@@ -102,7 +102,7 @@ namespace PixelEngine
 
             // The scale fits the game's logical width to the real back buffer width; a 320 wide
             // game on a 1280 wide screen gives 4.
-            spriteScale = (float)screenWidth / (float)pixGame.ScreenWidth;
+            spriteScale = (float)screenWidth / pixGame.ScreenWidth;
 
             // The translation runs after the scale, so the vertical offset is in screen pixels and
             // keeps the scaled game centred. With a 720 high screen, a 480 high game and a scale
