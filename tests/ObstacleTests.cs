@@ -124,7 +124,7 @@ namespace KungFuFight.Tests
                     bottom = Hero.BoundingBox.Bottom;
                     return Hero.Dead && Hold(false, Buttons.A);
                 }, 60);
-                Assert.True(bottom < 410, "died in the air, on top of the spikes");
+                Assert.True(bottom < KungFuGame.FloorOffset, "died in the air, on top of the spikes");
                 game.Do(() =>
                 {
                     Assert.Equal("Triggered", spikes.Animation.CurrentSequence.Name);

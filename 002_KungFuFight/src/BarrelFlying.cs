@@ -86,9 +86,9 @@ namespace KungFuFight
 
             // 410 is the floor line; clamping Y before flipping DY keeps the barrel from sinking
             // below it between frames.
-            if (Y > (410F - Height))
+            if (Y > (KungFuGame.FloorOffset - Height))
             {
-                Y = 410F - Height;
+                Y = KungFuGame.FloorOffset - Height;
                 // Each bounce keeps 90% of vertical speed, so a DY of 7 comes back as -6.3 and the
                 // bounces shrink.
                 DY = -DY * 0.9F;

@@ -13,7 +13,7 @@ namespace KungFuFight
             Image = PixGame.Instance.GetImage("Barrels");
             Depth = 0.7f;
             // Sits 25 pixels above the ground line of 410.
-            Y = 410 - Height - 25;
+            Y = KungFuGame.FloorOffset - Height - 25;
             Gravity = 0f;
         }
 

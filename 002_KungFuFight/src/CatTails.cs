@@ -19,7 +19,7 @@ namespace KungFuFight
     {
       base.Initialize();
       // Raised 75 to 95 pixels in steps of 5, assuming Next(5) gives 0 to 4.
-      Y = (410 - Height) - 5 * (15 + PixGame.Random.Next(5));
+      Y = (KungFuGame.FloorOffset - Height) - 5 * (15 + PixGame.Random.Next(5));
     }
 
     public override void RemovedFromGame()

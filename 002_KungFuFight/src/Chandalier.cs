@@ -48,7 +48,7 @@ namespace KungFuFight
 
             // Removal waits until the whole image has scrolled past the camera's left edge.
             // Comparing X alone would cut off a sprite that is still visible.
-            if(base.X < PixGame.Instance.CameraX - this.Image.Width)
+            if(this.X < PixGame.Instance.CameraX - this.Image.Width)
                 PixGame.Instance.RemoveObject(this);
         }
         public override void Draw()

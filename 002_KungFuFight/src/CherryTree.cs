@@ -48,12 +48,12 @@ namespace KungFuFight
         if (isForeground)
         {
           // Foreground trees sit 55 pixels below the ground line and draw in front at depth 0.25.
-          Y = 410 - Image.Height + 55;
+          Y = KungFuGame.FloorOffset - Image.Height + 55;
           Depth = 0.25f;
         }
         else
         {
-          Y = 410 - Image.Height - 30;
+          Y = KungFuGame.FloorOffset - Image.Height - 30;
           Depth = 0.75f;
         }
       }

@@ -20,7 +20,7 @@ namespace KungFuFight
         {
             get { return high; }
             // Same heights as the shuriken: 340 for high, 385 for low.
-            set { high = value; Y = 410 - (high ? 14 : 5) * 5; }
+            set { high = value; Y = KungFuGame.FloorOffset - (high ? 14 : 5) * 5; }
         }
 
         public override void AddedToGame()

@@ -38,7 +38,7 @@ namespace KungFuFight
 		{
 			// Elapsed 120 of 240 gives lerp 0.5, so the scatter is halved. Capping below 1 leaves
 			// some jitter after the coalesce ends.
-			float lerp = Math.Min((float)particle.Elapsed / (float)coalesceTime, minDisplacementLerp);
+			float lerp = Math.Min((float)particle.Elapsed / coalesceTime, minDisplacementLerp);
 			// A fresh random start is drawn every frame, so the particle shimmers while it
 			// settles.
 			particle.X = PixUtil.Lerp(particle.DX - (StartDisplacement / 2) + (PixGame.Random.Next(StartDisplacement)), particle.DX, lerp);

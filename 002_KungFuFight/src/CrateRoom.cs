@@ -71,7 +71,7 @@ namespace KungFuFight
 
                 PixEntity crate = null;
 
-                switch ((int)crateHeight)
+                switch (crateHeight)
                 {
                     case 1:
                         crate = UnbreakableCrate.Pool.ObtainObject();

@@ -236,8 +236,7 @@ namespace KungFuFight
             }
 
             // The camera trails the player so it stays 250 pixels from the left edge.
-            float d = KungFuGame.Instance.Player.X - 250;
-            KungFuGame.Instance.CameraX = (int)(d);
+            KungFuGame.Instance.CameraX = (int)(KungFuGame.Instance.Player.X - KungFuGame.PlayerScreenOffset);
 
             // Nothing spawns until the right edge of the view passes nextTextPos, which sets the
             // spacing between items.
@@ -277,9 +276,9 @@ namespace KungFuFight
                     // Even odds between two heights, 5 or 35 pixels above the floor, so
                     // neighbouring lines are staggered.
                     if (upDown.Choose())
-                        t.Y = 410F - t.Height - 5F;
+                        t.Y = KungFuGame.FloorOffset - t.Height - 5F;
                     else
-                        t.Y = 410F - t.Height - 35F;
+                        t.Y = KungFuGame.FloorOffset - t.Height - 35F;
 
                     PixGame.Instance.AddObject(t);
 
@@ -300,9 +299,9 @@ namespace KungFuFight
                         c.X = PixGame.Instance.CameraX +
                             PixGame.Instance.ScreenWidth + t.Width +
                             300;
-                        c.Y = 410F - c.Height;
+                        c.Y = KungFuGame.FloorOffset - c.Height;
                         PixGame.Instance.AddObject(c);
-                        nextTextPos = (int)(nextTextPos + 300);
+                        nextTextPos = nextTextPos + 300;
                     }
                 }
             }

@@ -59,7 +59,7 @@ namespace KungFuFight
 			wasJumped = false;
 			// Stands the sprite on the floor line at 410. For example, a 60 px sprite gets Y =
 			// 350.
-			Y = 410 - Animation.SpriteHeight;
+			Y = KungFuGame.FloorOffset - Animation.SpriteHeight;
 			Gravity = 0;
 			DX = 0;
 		}

@@ -40,7 +40,7 @@ namespace KungFuFight
 			base.Initialize();
 			Animation.PlaySequence("Stand");
 			alert = false;
-			Y = 410 - Animation.SpriteHeight;
+			Y = KungFuGame.FloorOffset - Animation.SpriteHeight;
 			Gravity = 0;
 		}
 

@@ -38,7 +38,7 @@ namespace KungFuFight
 			running = false;
 			// Trigger range is 5 × (125..174), so 625 to 870 px.
 			runDistance = 5 * (125 + PixGame.Random.Next(50));
-			Y = 410 - Animation.SpriteHeight;
+			Y = KungFuGame.FloorOffset - Animation.SpriteHeight;
 			Gravity = 0;
 		}
 

@@ -45,7 +45,7 @@ namespace KungFuFight
 
 			GenerateCollisionMaskFromAnimation();
 
-			Y = 410 - Animation.SpriteHeight;
+			Y = KungFuGame.FloorOffset - Animation.SpriteHeight;
 			Gravity = 0;
 
 			weaponMask = new PixMask(PixGame.Instance.GetImage("PolearmMask"));

@@ -49,7 +49,7 @@ namespace KungFuFight
 		{
 			base.Initialize();
 			Animation.PlaySequence("Stand");
-			Y = 410 - Animation.SpriteHeight;
+			Y = KungFuGame.FloorOffset - Animation.SpriteHeight;
 			Gravity = 0;
 			jumping = false;
 			leaning = false;
@@ -70,11 +70,11 @@ namespace KungFuFight
 			if (jumping)
 			{
 				// Landing: it is clamped to the floor line and stops moving.
-				if (Y > 410 - Height)
+				if (Y > KungFuGame.FloorOffset - Height)
 				{
 					DY = 0;
 					DX = 0;
-					Y = 410 - Height;
+					Y = KungFuGame.FloorOffset - Height;
 					Gravity = 0;
 					Animation.PlaySequence("Flop");
 					PixGame.Instance.PlaySound("Flop");

@@ -59,9 +59,9 @@ namespace KungFuFight
 
             // Bounces off the ground line at half the vertical speed, and loses 8% of horizontal
             // speed with each bounce.
-            if (Y > 410f - Height)
+            if (Y > KungFuGame.FloorOffset - Height)
             {
-                Y = 410f - Height;
+                Y = KungFuGame.FloorOffset - Height;
                 DY = -DY * 0.5f;
                 DX *= 0.92f;
             }

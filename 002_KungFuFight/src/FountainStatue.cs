@@ -40,7 +40,7 @@ namespace KungFuFight
 
 		public override void Initialize()
 		{
-			Y = 410 - Height - 25;
+			Y = KungFuGame.FloorOffset - Height - 25;
 			Depth = 0.71f;
 
 			activated = false;

@@ -256,7 +256,7 @@ namespace KungFuFight
         }
     }
 
-    public partial class MoreGamesMenu : GameMenu
+    public class MoreGamesMenu : GameMenu
     {
         public MoreGamesMenu()
             : base(new List<GameMenuObject>
@@ -283,7 +283,7 @@ namespace KungFuFight
         }
     }
 
-    public partial class ModeMenu : GameMenu
+    public class ModeMenu : GameMenu
     {
         public ModeMenu()
             : base(new List<GameMenuObject>
@@ -322,14 +322,14 @@ namespace KungFuFight
         }
     }
 
-    public partial class DifficultyMenu : GameMenu
+    public class DifficultyMenu : GameMenu
     {
         public DifficultyMenu()
             : base(new List<GameMenuObject>
             {
-                new GameMenuObject { Name = "Easy", SelectAction = SmileyClick },
-                new GameMenuObject { Name = "Normal", SelectAction = StoicClick },
-                new GameMenuObject { Name = "Hard", SelectAction = AngryClick },
+                new GameMenuObject { Name = "Easy", SelectAction = EasyClick },
+                new GameMenuObject { Name = "Normal", SelectAction = NormalClick },
+                new GameMenuObject { Name = "Hard", SelectAction = HardClick },
                 new GameMenuObject { Name = "Brutal", SelectAction = BrutalClick },
             }, BackClick, (int)EDifficultyMode.Normal)
         {
@@ -382,17 +382,17 @@ namespace KungFuFight
             }
         }
 
-        private static void SmileyClick()
+        private static void EasyClick()
         {
             StoryMode(EDifficultyMode.Easy);
         }
 
-        private static void StoicClick()
+        private static void NormalClick()
         {
             StoryMode(EDifficultyMode.Normal);
         }
 
-        private static void AngryClick()
+        private static void HardClick()
         {
             StoryMode(EDifficultyMode.Hard);
         }
@@ -408,7 +408,7 @@ namespace KungFuFight
         }
     }
 
-    public partial class StartPointSelectMenu : GameMenu
+    public class StartPointSelectMenu : GameMenu
     {
         public StartPointSelectMenu()
             : base(new List<GameMenuObject>

@@ -30,8 +30,8 @@ namespace KungFuFight
         public GamerDisplay()
         {
             // The card takes the outline image's size so the frame exactly bounds the content.
-            Width = (float)PixGame.Instance.GetImage("GamerOutline").Width;
-            Height = (float)PixGame.Instance.GetImage("GamerOutline").Height;
+            Width = PixGame.Instance.GetImage("GamerOutline").Width;
+            Height = PixGame.Instance.GetImage("GamerOutline").Height;
             HorizontalAlignment = EHorizontalAlignment.Right;
             VerticalAlignment = EVerticalAlignment.Top;
             // Negative padding shifts the card upward from the top edge.

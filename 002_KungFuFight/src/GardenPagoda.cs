@@ -13,7 +13,7 @@ namespace KungFuFight
     public static PixObjectPool<GardenPagoda> Pool =
       new PixObjectPool<GardenPagoda>(1);
 
-    private PixDrawable foreground;
+    private PixDrawable background;
 
     public GardenPagoda()
     {
@@ -21,7 +21,7 @@ namespace KungFuFight
       // The entity draws at 0.74 and the copy behind it at 0.78, so the same picture sits on both
       // sides of anything in between.
       Depth = 0.74f;
-      foreground = new PixDrawable
+      background = new PixDrawable
                      {
                        Image = PixGame.Instance.GetImage("GardenPagoda"),
                        Depth = 0.78f
@@ -32,7 +32,7 @@ namespace KungFuFight
     {
       base.Initialize();
       // 80 pixels above the ground line.
-      Y = (410 - Height) - 80;
+      Y = (KungFuGame.FloorOffset - Height) - 80;
     }
 
     public override void RemovedFromGame()
@@ -52,9 +52,9 @@ namespace KungFuFight
     {
       base.Draw();
       // The second copy follows the entity each draw.
-      foreground.X = X;
-      foreground.Y = Y;
-      foreground.Draw();
+      background.X = X;
+      background.Y = Y;
+      background.Draw();
     }
   }
 }

@@ -20,7 +20,7 @@ namespace KungFuFight
     {
       base.Initialize();
       // Uses Height, so Image must already be set, as the constructor does.
-      Y = (410 - Height) - 100;
+      Y = (KungFuGame.FloorOffset - Height) - 100;
     }
 
     public override void RemovedFromGame()

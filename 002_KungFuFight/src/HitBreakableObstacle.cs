@@ -33,7 +33,7 @@ namespace KungFuFight
 
             this.GenerateCollisionMaskFromImage();
 
-            this.Y = 410 - Image.Height;
+            this.Y = KungFuGame.FloorOffset - Image.Height;
             this.Gravity = 0f;
         }
 
@@ -69,7 +69,7 @@ namespace KungFuFight
 
             this.GenerateCollisionMaskFromImage();
 
-            this.Y = 410 - Image.Height;
+            this.Y = KungFuGame.FloorOffset - Image.Height;
             this.Gravity = 0f;
         }
 
@@ -109,7 +109,7 @@ namespace KungFuFight
 
             this.GenerateCollisionMaskFromImage();
 
-            this.Y = 410 - Image.Height;
+            this.Y = KungFuGame.FloorOffset - Image.Height;
             this.Gravity = 0f;
         }
 
@@ -144,7 +144,7 @@ namespace KungFuFight
 
             this.GenerateCollisionMaskFromImage();
 
-            this.Y = 410 - Image.Height;
+            this.Y = KungFuGame.FloorOffset - Image.Height;
             this.Gravity = 0f;
         }
 
@@ -179,7 +179,7 @@ namespace KungFuFight
 
             this.GenerateCollisionMaskFromImage();
 
-            this.Y = 410 - Image.Height;
+            this.Y = KungFuGame.FloorOffset - Image.Height;
             this.Gravity = 0f;
         }
 

@@ -43,7 +43,7 @@ namespace KungFuFight
 		{
 			// The cap works as in CoalesceParticle: a value below 1 stops the particles short of
 			// home.
-			float lerp = Math.Min((float)particle.Elapsed / (float)implodeTime, minDisplacementLerp);
+			float lerp = Math.Min((float)particle.Elapsed / implodeTime, minDisplacementLerp);
 			// The start point is the home point scaled away from the centre. With DX 110, centre
 			// 100 and scale 3 it starts at 130 and moves to 110.
 			particle.X = PixUtil.Lerp(centerX + (particle.DX - centerX) * StartScale, particle.DX, lerp);

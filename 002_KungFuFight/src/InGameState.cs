@@ -22,7 +22,7 @@ namespace KungFuFight
             {
                 // Don't let the player pause if there is a UI element that's taking
                 // some priority.
-                if( PixGame.Instance.Paused == false &&
+                if( !PixGame.Instance.Paused &&
                     PixGame.Instance.UserInterface.ActiveInputUIElement == null)
                 {
                     PixGame.Instance.PlaySound("MenuSelect");

@@ -282,10 +282,7 @@ namespace KungFuFight
                 }
                 for (int i = 0; i < numInteriors; i++)
                 {
-                    // This local hides the interior field; the field is left unchanged until the
-                    // toggle after the loop.
-                    Room interior = interiorBucket.Choose();
-                    Room.AddRoom(interior);
+                    Room.AddRoom(interiorBucket.Choose());
                 }
                 Room.AddRoom(interiorEnd);
             }

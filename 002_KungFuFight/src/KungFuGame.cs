@@ -969,7 +969,7 @@ namespace KungFuFight
                 }
                 total += trophy.Points;
             }
-            return (float)score / (float)total;
+            return (float)score / total;
         }
         public void WriteSaveData()
         {
@@ -1445,8 +1445,7 @@ namespace KungFuFight
             {
                 // The player is kept PlayerScreenOffset (250) pixels from the left edge, truncated
                 // to whole pixels.
-                float cameraX = Instance.Player.X - PlayerScreenOffset;
-                CameraX = (int)cameraX;
+                CameraX = (int)(Instance.Player.X - PlayerScreenOffset);
                 CameraY = 0;
             }
             if (cameraShakeMS > 0)
@@ -1490,7 +1489,7 @@ namespace KungFuFight
                 // so this is the camera position in game pixels. Dividing by 10 gives the distance
                 // shown on the minimap. For example, CameraX 75050 gives 15010 and a distance of
                 // 1501.
-                int currentPosition = (int)(CameraX / 5f);
+                int currentPosition = (int)(CameraX / PixelScale);
                 maxPenetration = Math.Max(currentPosition, maxPenetration);
                 miniMap.SetDistance(currentPosition / 10);
 

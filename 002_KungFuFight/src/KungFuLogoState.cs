@@ -97,7 +97,7 @@ namespace KungFuFight
         /// centre is the top-left corner plus half the scaled image size; for example, X 450 with
         /// width 40 gives 530.
         /// </summary>
-        private void Implode(string name, PixImage image, PixMask mask, float centerX, float centerY)
+        private void Implode(string name, PixImage image, PixMask mask, float x, float y)
         {
             logoParticleSystem.Clear();
             ImplodeParticle particle = new ImplodeParticle()
@@ -107,9 +107,9 @@ namespace KungFuFight
             };
             // Registered under the word's name so EmitParticles can look up this particle type.
             logoParticleSystem.AddParticleType(name, particle);
-            particle.CenterX = centerX + image.Width * scale / 2;
-            particle.CenterY = centerY + image.Height * scale / 2;
-            logoParticleSystem.EmitParticles(name, mask, (int)centerX, (int)centerY, false);
+            particle.CenterX = x + image.Width * scale / 2;
+            particle.CenterY = y + image.Height * scale / 2;
+            logoParticleSystem.EmitParticles(name, mask, (int)x, (int)y, false);
             PixGame.Instance.PlaySound("Thwack");
         }
 

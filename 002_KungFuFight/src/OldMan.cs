@@ -28,7 +28,7 @@ namespace KungFuFight
       GenerateCollisionMaskFromAnimation();
       CollisionEnabled = true;
       // Stands the feet on the ground line at 410, sunk 5 pixels into it.
-      Y = 410 - Animation.SpriteHeight + 5;
+      Y = KungFuGame.FloorOffset - Animation.SpriteHeight + 5;
       speechBubble = new SpeechBubble(false);
     }
 

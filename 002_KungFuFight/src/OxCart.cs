@@ -9,7 +9,7 @@ namespace KungFuFight
             this.Image = PixGame.Instance.GetImage("OxCart");
             this.GenerateCollisionMaskFromImage(PixGame.Instance.GetImage("OxCartMask"));
             // Sunk 5 pixels below the floor line at 410.
-            this.Y = 410 - Image.Height + 5;
+            this.Y = KungFuGame.FloorOffset - Image.Height + 5;
             this.Gravity = 0f;
         }
 

@@ -16,8 +16,8 @@ namespace KungFuFight
 		{
 			HorizontalAlignment = EHorizontalAlignment.Center;
 			VerticalAlignment = EVerticalAlignment.Center;
-			this.Width = (float)PixGame.Instance.GetImage("OutlineBox").Width;
-			this.Height = (float)PixGame.Instance.GetImage("OutlineBox").Height;
+			this.Width = PixGame.Instance.GetImage("OutlineBox").Width;
+			this.Height = PixGame.Instance.GetImage("OutlineBox").Height;
 			this.HorizontalPadding = 40;
 			this.VerticalPadding = 40;
 		}

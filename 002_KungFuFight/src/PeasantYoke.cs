@@ -47,7 +47,7 @@ namespace KungFuFight
     {
       base.Initialize();
       // Stands 5 pixels above the ground line at 410.
-      Y = 410 - Animation.SpriteHeight - 5;
+      Y = KungFuGame.FloorOffset - Animation.SpriteHeight - 5;
       Gravity = 0.0f;
       DX = 0.25f;
       Animation.PlaySequence("Walk");

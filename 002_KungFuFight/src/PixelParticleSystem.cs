@@ -63,12 +63,12 @@ namespace KungFuFight
 					// Row-major lookup: the mask's offsets pick the sub-rectangle and MaskSpan is
 					// the row stride, so width plus MaskOffsetX must stay within the span.
 					Color maskColor = mask.MaskData[(x + mask.MaskOffsetX)
-						+ (((y + mask.MaskOffsetY)) * mask.MaskSpan)];
+						+ ((y + mask.MaskOffsetY) * mask.MaskSpan)];
 					// Fully transparent pixels emit nothing, so the particles take the mask's
 					// shape.
 					if (maskColor.A != 0)
 					{
-						Emit(particleType, emitX + (x), emitY + (y), dx, dy, depth, maskColor);
+						Emit(particleType, emitX + x, emitY + y, dx, dy, depth, maskColor);
 					}
 				}
 			}

@@ -138,7 +138,7 @@ namespace KungFuFight
             base.Initialize();
             X = 250;
             // The feet rest at y = 410, so the floor Y depends on the sprite's height.
-            BaseY = 410 - Animation.SpriteHeight;
+            BaseY = KungFuGame.FloorOffset - Animation.SpriteHeight;
             Y = BaseY;
             DX = 0f;
             Depth = 0.6f;
@@ -600,7 +600,7 @@ namespace KungFuFight
             if (tutorialEnabled && X < 16500)
             {
                 tutorialText.Clear();
-                tutorialText.X = 250;
+                tutorialText.X = KungFuGame.PlayerScreenOffset;
                 tutorialText.Y = Y - 50;
 
                 if (X < 10000)

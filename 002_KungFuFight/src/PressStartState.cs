@@ -18,10 +18,8 @@ namespace KungFuFight
         {
             base.Start();
 
-            KungFuGame game = KungFuGame.Instance;
-
             // Hidden after base.Start has shown it, so the prompt stands on its own.
-            game.OutlineBox.Visible = false;
+            KungFuGame.Instance.OutlineBox.Visible = false;
         }
 
         public override void Stop()

@@ -206,7 +206,7 @@ namespace KungFuFight
             if (framesSoFar < transitionFrames)
             {
                 framesSoFar++;
-                SetStrength(PixUtil.Lerp(previousStrength, newStrength, (float)framesSoFar / (float)transitionFrames));
+                SetStrength(PixUtil.Lerp(previousStrength, newStrength, (float)framesSoFar / transitionFrames));
             }
 
             rainParticles.Update();

@@ -23,7 +23,7 @@ namespace KungFuFight
                 DY = 8f,
                 VelocityRand = 0f,
                 Gravity = 0f,
-                BaseY = 410,
+                BaseY = KungFuGame.FloorOffset,
                 Fade = false
             };
 
@@ -105,7 +105,7 @@ namespace KungFuFight
 
             // Starts just above the top edge, at a random depth from 0.2 up to 0.8.
             Emit("Raindrop",
-                (float)x,
+                x,
                 -4,
                 0.2f + PixGame.Random.Next() * 0.6f);
         }

@@ -38,7 +38,7 @@ namespace KungFuFight
                 return;
             }
 
-            float counter;
+            float crateRunStart;
 
             AddRoom(new StandardRoom
             {
@@ -353,8 +353,7 @@ namespace KungFuFight
                         StartAction = (room =>
                         {
                             // The villain is added to the game before Initialize and before its
-                            // position and speed are set, and this order is kept unchanged at both
-                            // encounters.
+                            // position and speed are set.
                             PixGame.Instance.AddObject(Villain.Instance);
                             Villain.Instance.Initialize();
                             Villain.Instance.X = PixGame.Instance.CameraX + PixGame.Instance.ScreenWidth;
@@ -844,7 +843,7 @@ namespace KungFuFight
 
             // The crate run starts 5 * 200 = 1000 pixels in and steps 5 * 9 = 45 pixels. The fire
             // ends it at 5 * 308 = 1540, which is inside the 1920 width.
-            counter = 200;
+            crateRunStart = 200;
 
             AddRoom(new StandardRoom
             {
@@ -862,67 +861,67 @@ namespace KungFuFight
                     new FixedRoomEntity 
                     {
                         Pool = UnbreakableCrate.Pool,
-                        XOffset = 5 * counter
+                        XOffset = 5 * crateRunStart
                     },
                     new FixedRoomEntity 
                     {
                         Pool = UnbreakableCrate.Pool,
-                        XOffset = 5 * (counter + 9)
+                        XOffset = 5 * (crateRunStart + 9)
                     },
                     new FixedRoomEntity 
                     {
                         Pool = UnbreakableCrate.Pool,
-                        XOffset = 5 * (counter + 18)
+                        XOffset = 5 * (crateRunStart + 18)
                     },
                     new FixedRoomEntity 
                     {
                         Pool = UnbreakableCrate.Pool,
-                        XOffset = 5 * (counter + 27)
+                        XOffset = 5 * (crateRunStart + 27)
                     },
                     new FixedRoomEntity 
                     {
                         Pool = UnbreakableCrates2.Pool,
-                        XOffset = 5 * (counter + 36)
+                        XOffset = 5 * (crateRunStart + 36)
                     },
                     new FixedRoomEntity 
                     {
                         Pool = UnbreakableCrates2.Pool,
-                        XOffset = 5 * (counter + 45)
+                        XOffset = 5 * (crateRunStart + 45)
                     },
                     new FixedRoomEntity 
                     {
                         Pool = UnbreakableCrates2.Pool,
-                        XOffset = 5 * (counter + 54)
+                        XOffset = 5 * (crateRunStart + 54)
                     },
                     new FixedRoomEntity 
                     {
                         Pool = UnbreakableCrates2.Pool,
-                        XOffset = 5 * (counter + 63)
+                        XOffset = 5 * (crateRunStart + 63)
                     },
                     new FixedRoomEntity 
                     {
                         Pool = UnbreakableCrates3.Pool,
-                        XOffset = 5 * (counter + 72)
+                        XOffset = 5 * (crateRunStart + 72)
                     },
                     new FixedRoomEntity 
                     {
                         Pool = UnbreakableCrates3.Pool,
-                        XOffset = 5 * (counter + 81)
+                        XOffset = 5 * (crateRunStart + 81)
                     },
                     new FixedRoomEntity 
                     {
                         Pool = UnbreakableCrates3.Pool,
-                        XOffset = 5 * (counter + 90)
+                        XOffset = 5 * (crateRunStart + 90)
                     },
                     new FixedRoomEntity 
                     {
                         Pool = UnbreakableCrates3.Pool,
-                        XOffset = 5 * (counter + 99)
+                        XOffset = 5 * (crateRunStart + 99)
                     },
                     new FixedRoomEntity 
                     {
                         Pool = Fire.Pool,
-                        XOffset = 5 * (counter + 108),
+                        XOffset = 5 * (crateRunStart + 108),
                         Y = 120
                     }
                 }
@@ -1059,7 +1058,7 @@ namespace KungFuFight
                 },
             });
 
-            StandardRoom room = new StandardRoom
+            AddRoom(new StandardRoom
             {
                 BackdropImage = PixGame.Instance.GetImage("BackdropCourtyard"),
                 BackdropEndImage = PixGame.Instance.GetImage("BackdropInteriorStart"),
@@ -1073,8 +1072,7 @@ namespace KungFuFight
                             .AddEasyEnemy()
                     } 
                 },
-            };
-            AddRoom(room);
+            });
         }
 
         /// <summary>

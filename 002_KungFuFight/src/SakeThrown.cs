@@ -22,7 +22,7 @@ namespace KungFuFight
         {
             get { return high; }
             // Sets the starting height. The arc then changes Y.
-            set { high = value; Y = 410 - (high ? 14 : 5) * 5; }
+            set { high = value; Y = KungFuGame.FloorOffset - (high ? 14 : 5) * 5; }
         }
 
         public override void AddedToGame()
@@ -54,7 +54,7 @@ namespace KungFuFight
             // Touching the ground line takes priority over leaving the screen, so a sake that
             // lands always breaks. Only a falling sake lands, so a low one, launched below the
             // line, flies its arc first.
-            if (Y > 410f - Height && DY > 0)
+            if (Y > KungFuGame.FloorOffset - Height && DY > 0)
             {
                 Break();
             }

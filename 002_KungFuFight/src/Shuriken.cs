@@ -23,7 +23,7 @@ namespace KungFuFight
             get { return high; }
             // Height above a ground line of 410, in 5-pixel units: high gives Y 340 and low gives
             // Y 385.
-            set { high = value; Y = 410 - (high ? 14 : 5) * 5; }
+            set { high = value; Y = KungFuGame.FloorOffset - (high ? 14 : 5) * 5; }
         }
 
         public override void AddedToGame()
@@ -70,11 +70,9 @@ namespace KungFuFight
                         wasJumped = true;
                         if (high)
                         {
-                            Microsoft.Xna.Framework.Rectangle bb = KungFuGame.Instance.Player.BoundingBox;
-
                             // Y grows downward, so a smaller Bottom means the player's feet are
                             // above the shuriken.
-                            if (bb.Bottom < this.BoundingBox.Bottom)
+                            if (KungFuGame.Instance.Player.BoundingBox.Bottom < this.BoundingBox.Bottom)
                             {
                                 if (KungFuGame.Instance.Player.DoTrophies)
                                     KungFuGame.Instance.BumpTrophy("HighJump");

@@ -263,7 +263,7 @@ namespace KungFuFight
 
             this.background = new PixDrawable { Image = PixGame.Instance.GetImage("OakTreeBG"), Depth = 0.7f };
 
-            this.Y = 410 - this.Height - 45;
+            this.Y = KungFuGame.FloorOffset - this.Height - 45;
         }
 
         public static OakTree Instance = new OakTree();

@@ -19,7 +19,7 @@ namespace KungFuFight
     {
       base.Initialize();
       // Uses Height, so Image must be set before Initialize runs, as the constructor ensures.
-      Y = (410 - Height) - 100;
+      Y = (KungFuGame.FloorOffset - Height) - 100;
       Depth = 0.75f;
     }
 

@@ -42,7 +42,7 @@ namespace KungFuFight
             this.GenerateCollisionMaskFromImage(PixGame.Instance.GetImage("TableMask"));
 
             // Bottom of the table sits on the floor line at 410, whatever the image height.
-            this.Y = 410 - Image.Height;
+            this.Y = KungFuGame.FloorOffset - Image.Height;
             this.Gravity = 0f;
         }
 

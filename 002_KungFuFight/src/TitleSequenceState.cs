@@ -583,7 +583,7 @@ namespace KungFuFight
 						{
 							// Waits until the camera has panned to 250 short of the player before
 							// stopping it.
-							return PixGame.Instance.CameraX >= KungFuGame.Instance.Player.X - 250;
+							return PixGame.Instance.CameraX >= KungFuGame.Instance.Player.X - KungFuGame.PlayerScreenOffset;
 						}
 					},
 					new SequenceStep

@@ -1,8 +1,8 @@
 namespace KungFuFight
 {
-    using PixelEngine;
-
     #region Using Directives
+
+    using PixelEngine;
 
     #endregion Using Directives
 

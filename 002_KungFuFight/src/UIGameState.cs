@@ -49,11 +49,9 @@ namespace KungFuFight
         {
             base.BeginTransition();
 
-            KungFuGame game = KungFuGame.Instance;
-
             // Frequently, main menu stuff hides all other
             // UI stuff. that's what these lines do.
-            game.OutlineBox.Visible = false;
+            KungFuGame.Instance.OutlineBox.Visible = false;
             // Input focus is released as the fade begins, so the element stops taking input while
             // it fades.
             PixGame.Instance.UserInterface.PopActiveInputElement();

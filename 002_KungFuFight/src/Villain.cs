@@ -86,7 +86,7 @@ namespace KungFuFight
 			charging = false;
 			attackEnabled = false;
 			matchPlayerOffset = 0;
-			Y = 410 - Animation.SpriteHeight;
+			Y = KungFuGame.FloorOffset - Animation.SpriteHeight;
 			Gravity = 0;
 			DX = 0;
 			betweenThrows = 150;

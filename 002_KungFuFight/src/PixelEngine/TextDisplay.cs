@@ -56,28 +56,28 @@ namespace PixelEngine
                     this.msSoFar = this.fadeMS;
             }
 
-            int r = 0;
+            int fadeAlpha = 0;
 
             if (this.fadeMS > 0f)
             {
-                // Halfway through a 1000 ms fade r is 127, scaled the other way when fading out.
-                r = (int)((this.msSoFar / this.fadeMS) * 255F);
+                // Halfway through a 1000 ms fade fadeAlpha is 127, scaled the other way when fading out.
+                fadeAlpha = (int)((this.msSoFar / this.fadeMS) * 255F);
 
                 if (!this.fadingIn)
-                    r = (255 - r);
+                    fadeAlpha = (255 - fadeAlpha);
             }
             else if (this.fadingIn)
-                r = 255;
+                fadeAlpha = 255;
             else
-                r = 0;
+                fadeAlpha = 0;
 
-            // The base alpha scales with r, so a half-transparent base colour never gets more
+            // The base alpha scales with fadeAlpha, so a half-transparent base colour never gets more
             // opaque than it started.
             this.Color = new Color(
-                (int)baseColor.R,
-                (int)baseColor.G,
-                (int)baseColor.B,
-                (baseColor.A * r) / 255);
+                baseColor.R,
+                baseColor.G,
+                baseColor.B,
+                (baseColor.A * fadeAlpha) / 255);
         }
 
         public override void Draw()
